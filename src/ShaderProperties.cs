@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.VR;
+
+/// <summary>
+/// Holds a reference to a shader so it can be assigned in the inspector.
+/// </summary>
+[System.Serializable]
+public class ShaderProperties : MonoBehaviour
+{
+   
+    public Shader shader;
+
+}

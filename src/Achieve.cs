@@ -85,7 +85,7 @@ public class Achieve : MonoBehaviour
 
     public void GetReward()
     {
-        if (typeReward == AchieveManager.TypeRewardAchieve.Currency)
+        if (typeReward == AchieveManager.TypeRewardAchieve.Money)
         {
             // rewards must have at least as many entries as levels. UpdateUI indexes both by
             // rewardNum.

@@ -184,6 +184,9 @@ public class AchieveManager : MonoBehaviour
 			}
 			achieves[i].Load();
 		}
+		CheckAllSlimesLockItems();
+		CheckForQuiz();
+		UpdateHelix();
 		isInit = true;
 		if (AchieveManager.OnAchievementsInit != null)
 		{

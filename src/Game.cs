@@ -2,7 +2,6 @@ using TalleTix;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Advertisements;
 
 public class Game : MonoBehaviour
 {

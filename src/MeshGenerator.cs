@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class MeshGenerator : MonoBehaviour
+public partial class MeshGenerator : MonoBehaviour
 {
     public static MeshGenerator Instance;
 

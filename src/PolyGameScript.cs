@@ -1,7 +1,6 @@
 using UnityEngine;
 using PolyPaint;
 using System.Collections;
-using HighlightingSystem;
 using System.Collections.Generic;
 
 

@@ -346,7 +346,7 @@ public class RewardedVideoController : MonoBehaviour
         currentLockItem = item;
 
         // Items with CustomVideoCountLI are not unlocked directly by the video event.
-        if (currentLockItem.typeLock == TypeOfLock.Video && currentLockItem.GetComponent<CustomVideoCountLI>() == null)
+        if (currentLockItem.typeLock == TypeOfLock.Regular && currentLockItem.GetComponent<CustomVideoCountLI>() == null)
         {
             AdMob.OnRewardedVideoShown += currentLockItem.Unlock;
         }
@@ -453,7 +453,7 @@ public class RewardedVideoController : MonoBehaviour
 
     public void UpdateLockUI(TypeOfLock typeLock, bool flag)
     {
-        if (typeLock == TypeOfLock.Video)
+        if (typeLock == TypeOfLock.Regular)
         {
             simpleLockUI.SetActive(!flag);
         }
@@ -465,7 +465,7 @@ public class RewardedVideoController : MonoBehaviour
 
     public void CloseLockUI(TypeOfLock typeLock)
     {
-        if (typeLock == TypeOfLock.Video)
+        if (typeLock == TypeOfLock.Regular)
         {
             if (simpleLockUI)
                 simpleLockUI.SetActive(false);

@@ -196,6 +196,9 @@ public class SelectGenerator : MonoBehaviour
         // settingsList.
         levelItems[itemIndex].settingsItem.activeSprite = LoadSprite(itemsSettings.folder + "/" + itemsSettings.selectItems[catIndex].itemName + "/" + itemsSettings.selectItems[catIndex].settingsList[itemIndex].activeIconName);
         levelItems[itemIndex].settingsItem.inactiveSprite = LoadSprite(itemsSettings.folder + "/" + itemsSettings.selectItems[catIndex].itemName + "/" + itemsSettings.selectItems[catIndex].settingsList[itemIndex].inactiveIconName);
+        levelItems[itemIndex].settingsItem.folder = itemsSettings.folder + "/" + itemsSettings.selectItems[catIndex].itemName;
+        levelItems[itemIndex].settingsItem.firstSide = itemsSettings.selectItems[catIndex].settingsList[itemIndex].activeIconName;
+        levelItems[itemIndex].settingsItem.secondSide = itemsSettings.selectItems[catIndex].settingsList[itemIndex].inactiveIconName;
         // indexColor and category are stored 1-based, e.g. the first picture of category 0 gets
         // indexColor 1 and category 1.
         levelItems[itemIndex].settingsItem.indexColor = itemIndex + 1;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.VR;
 
 /// <summary>
 /// Holds a reference to a shader so it can be assigned in the inspector.

@@ -261,7 +261,7 @@ public class Symmetry : MonoBehaviour {
         {
             // Finishing the set unlocks the current shop item and makes the menu open on the shop.
             PlayerPrefs.SetInt("lockitem_" + PlayerPrefs.GetInt("CurrentLockItem"), 1);
-            PlayerPrefs.SetInt("MenuState", (int)StateType.Shop_Curtain);
+            PlayerPrefs.SetInt("MenuState", (int)Game.MenuState.Symmetry);
         }
         else
         {

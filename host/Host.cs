@@ -1,0 +1,159 @@
+// The host's side of Unity: sets the engine stand-in up, loads the scenes it builds and carries out the typed commands.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+
+public static class Host
+{
+    static readonly Dictionary<int, PointerEventData> pointers = new Dictionary<int, PointerEventData>();
+    static readonly Dictionary<int, MonoBehaviour[]> receivers = new Dictionary<int, MonoBehaviour[]>();
+
+    public static void Setup(string data, string resources, int seed, SystemLanguage lang)
+    {
+        Engine.Reset();
+        pointers.Clear();
+        receivers.Clear();
+        Engine.DataPath = data;
+        Engine.ResourcesPath = resources;
+        System.IO.Directory.CreateDirectory(data);
+        PlayerPrefs.Reload();
+        UnityEngine.Random.InitState(seed);
+        Application.systemLanguage = lang;
+        Scenes.Register();
+    }
+
+    /// <summary>Loads a scene (the start-up scene when none is named) and runs its first frame.</summary>
+    public static void Start(string scene = null)
+    {
+        SceneManager.LoadScene(scene ?? Scenes.Startup);
+        Engine.Step();
+    }
+
+    public static string Execute(string line)
+    {
+        string[] a = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        string rest = line.Substring(a[0].Length).Trim();
+        try
+        {
+            switch (a[0])
+            {
+                case "click": UICamera.Click(Need(rest)); Engine.Step(); return "ok";
+                case "press": UICamera.Press(Need(rest), true); Engine.Step(); return "ok";
+                case "release": UICamera.Press(Need(rest), false); Engine.Step(); return "ok";
+                case "down": Touch(TouchPhase.Began, a); return "ok";
+                case "drag": Touch(TouchPhase.Moved, a); return "ok";
+                case "up": Touch(TouchPhase.Ended, a); return "ok";
+                case "frames": Engine.Frames(int.Parse(a[1])); return "ok";
+                case "wait": Engine.Frames(Mathf.CeilToInt(Num(a[1]) / Engine.FrameTime)); return "ok";
+                case "show": return Show(Need(rest), rest);
+                case "pref": return Pref(rest);
+                case "scene": SceneManager.LoadScene(a[1]); Engine.Step(); return "scene " + a[1];
+                default: return "error: unknown command " + a[0];
+            }
+        }
+        catch (Exception e) when (!(e is OutOfMemoryException))
+        {
+            return "error: " + e.Message + (Environment.GetEnvironmentVariable("HOST_TRACE") != null ? e.StackTrace : "");
+        }
+    }
+
+    static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    /// <summary>Finds an object, active or not, by its path from the scene root.</summary>
+    public static GameObject Find(string path)
+    {
+        string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
+        foreach (GameObject root in Engine.Roots)
+        {
+            if (root.name != parts[0]) continue;
+            if (parts.Length == 1) return root;
+            Transform t = root.transform.Find(parts[1]);
+            if (t != null) return t.gameObject;
+        }
+        return null;
+    }
+
+    static GameObject Need(string path)
+    {
+        GameObject go = Find(path);
+        if (go == null) throw new ArgumentException("no object " + path);
+        return go;
+    }
+
+    /// <summary>A finger on the touch screen: it reaches Input and the full-screen pointer handlers, then a frame runs.</summary>
+    public static void Touch(TouchPhase phase, int finger, Vector2 pos)
+    {
+        Input.Stage(finger, phase, pos);
+        if (!pointers.TryGetValue(finger, out PointerEventData data) || phase == TouchPhase.Began)
+            pointers[finger] = data = new PointerEventData(EventSystem.current) { pointerId = finger };
+        data.delta = pos - data.position;
+        data.position = pos;
+        if (phase == TouchPhase.Began)
+        {
+            data.pressPosition = pos;
+            receivers[finger] = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(m => m.enabled && m is IEventSystemHandler).ToArray();
+            foreach (var h in receivers[finger].OfType<IPointerDownHandler>()) h.OnPointerDown(data);
+        }
+        else if (receivers.TryGetValue(finger, out MonoBehaviour[] list))
+        {
+            foreach (MonoBehaviour m in list)
+            {
+                if (!m || !m.isActiveAndEnabled) continue;
+                if (phase == TouchPhase.Moved && m is IDragHandler d) { data.dragging = true; d.OnDrag(data); }
+                if (phase == TouchPhase.Ended && m is IPointerUpHandler u) u.OnPointerUp(data);
+            }
+            if (phase == TouchPhase.Ended) { receivers.Remove(finger); pointers.Remove(finger); }
+        }
+        Engine.Step();
+    }
+
+    static void Touch(TouchPhase phase, string[] a)
+    {
+        Touch(phase, a.Length > 3 ? int.Parse(a[3]) : 0, new Vector2(Num(a[1]), Num(a[2])));
+    }
+
+    static string Pref(string key)
+    {
+        if (!PlayerPrefs.HasKey(key)) return key + " (none)";
+        string s = PlayerPrefs.GetString(key, null);
+        if (s != null) return key + " = \"" + s + "\"";
+        float f = PlayerPrefs.GetFloat(key, float.NaN);
+        return key + " = " + (float.IsNaN(f) ? PlayerPrefs.GetInt(key).ToString() : f.ToString(CultureInfo.InvariantCulture));
+    }
+
+    /// <summary>The object's active state and the visible values of its widgets and scripts.</summary>
+    public static string Show(GameObject go, string path)
+    {
+        var sb = new StringBuilder(path + " active=" + go.activeInHierarchy + (go.activeSelf ? "" : " (self off)"));
+        foreach (Component c in go.GetComponents<Component>())
+        {
+            string v = Describe(c);
+            if (v != null) sb.Append("\n  " + c.GetType().Name + ": " + v);
+        }
+        return sb.ToString();
+    }
+
+    static string Describe(Component c)
+    {
+        switch (c)
+        {
+            case UILabel l: return "text=\"" + l.text + "\" color=" + l.color + " alpha=" + l.alpha;
+            case UI2DSprite s: return "sprite=" + (s.sprite2D ? s.sprite2D.name : "none") + " fill=" + s.fillAmount + " color=" + s.color + " alpha=" + s.alpha;
+            case UITexture t: return "texture=" + (t.mainTexture ? t.mainTexture.name : "none") + " color=" + t.color + " alpha=" + t.alpha;
+            case UISlider s: return "value=" + s.value;
+            case Sequin q: return "face=" + (q.sides[1].activeSelf ? 1 : 0) + " isUp=" + q.isUp;
+            case MonoBehaviour m when m.GetType().Assembly == typeof(Sequin).Assembly:
+                var fields = m.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)
+                    .Where(f => f.FieldType.IsPrimitive || f.FieldType.IsEnum || f.FieldType == typeof(string))
+                    .Select(f => f.Name + "=" + f.GetValue(m)).ToArray();
+                return fields.Length == 0 ? null : string.Join(" ", fields);
+            default: return null;
+        }
+    }
+}

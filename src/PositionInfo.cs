@@ -1,0 +1,9 @@
+/// <summary>
+/// Место кольца в башне
+/// </summary>
+public enum PositionInfo
+{
+    First,
+    Center,
+    Last
+}

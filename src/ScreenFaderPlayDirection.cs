@@ -1,0 +1,7 @@
+public enum ScreenFaderPlayDirection
+{
+    FadeIn,
+    FadeOut,
+    FadeInOut,
+    FadeOutIn
+}

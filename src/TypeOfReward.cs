@@ -1,0 +1,6 @@
+public enum TypeOfReward
+{
+    Free,
+    Video,
+    Bonus
+}

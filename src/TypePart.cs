@@ -1,0 +1,9 @@
+/// <summary>
+/// Тип части кольца: Empty не создаётся (дыра), Death заканчивает раунд
+/// </summary>
+public enum TypePart
+{
+    Empty,
+    Normal,
+    Death
+}

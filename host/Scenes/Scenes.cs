@@ -1,5 +1,6 @@
 // The host's scenes, built in code as the game's scenes hold them: the real components with the fields their scripts read.
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -17,13 +18,14 @@ public static partial class Scenes
         LayerMask.DefineLayer(8, "2DUI");
         LayerMask.DefineLayer(9, "3DPhoto");
         Engine.RegisterScene(Startup, BuildStartup);
-        Engine.RegisterScene("Main", BuildMain);
-        RegisterMore();
+        foreach (string scene in new[] { "Main", "Quiz", "Symmetry", "Couple", "Helix", "ColorsByNumbers", "PolyByNumbers" })
+        {
+            var build = typeof(Scenes).GetMethod("Build" + scene, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+            if (build != null) Engine.RegisterScene(scene, (System.Action)System.Delegate.CreateDelegate(typeof(System.Action), build));
+        }
         Resources.Register("default", Kit.Texture("default"));
         foreach (string s in new[] { "sequin1", "sequin2", "sequin3", "sequin4" }) Resources.Register("Sounds/" + s, Kit.Clip(s, 0.2f));
     }
-
-    static partial void RegisterMore();
 
     static void BuildStartup()
     {

@@ -44,7 +44,6 @@ namespace PolyPaint
             {
                 SetPartMaterial(i, false);
             }
-            System.Console.WriteLine("LEVEL START " + GetInstanceID() + System.Environment.StackTrace);
             // Init lists the parts that Load then restores.
             SaveController.Instance.Init();
             SaveController.Instance.Load();

@@ -147,9 +147,11 @@ public static class Host
             case UI2DSprite s: return "sprite=" + (s.sprite2D ? s.sprite2D.name : "none") + " fill=" + s.fillAmount + " color=" + s.color + " alpha=" + s.alpha;
             case UITexture t: return "texture=" + (t.mainTexture ? t.mainTexture.name : "none") + " color=" + t.color + " alpha=" + t.alpha;
             case UISlider s: return "value=" + s.value;
+            case AudioSource a: return "clip=" + (a.clip ? a.clip.name : "none") + " playing=" + a.isPlaying + " mute=" + a.mute;
             case Sequin q: return "face=" + (q.sides[1].activeSelf ? 1 : 0) + " isUp=" + q.isUp;
             case MonoBehaviour m when m.GetType().Assembly == typeof(Sequin).Assembly:
                 var fields = m.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)
+                    .Where(f => f.DeclaringType.Assembly == typeof(Sequin).Assembly)
                     .Where(f => f.FieldType.IsPrimitive || f.FieldType.IsEnum || f.FieldType == typeof(string))
                     .Select(f => f.Name + "=" + f.GetValue(m)).ToArray();
                 return fields.Length == 0 ? null : string.Join(" ", fields);

@@ -82,6 +82,7 @@ public class SelectGenerator : MonoBehaviour
             gridScript.SetSelectWidgets(levelItems);
             gridScript.UpdateGrid();
             MiddleMenu.Instance.UpdateMenu();
+            Game.I.UpdateSelectMode();
         }
         else
         {

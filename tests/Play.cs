@@ -13,6 +13,7 @@ public static class Play
     /// <summary>A fresh start: new data folder (unless kept), the scene loaded and its first frames run.</summary>
     public static void Start(string scene, int frames = 30, bool keepData = false)
     {
+        if (keepData) PlayerPrefs.Save();
         if (!keepData || Data == null)
             Data = Path.Combine(Path.GetTempPath(), "seq-tests", Guid.NewGuid().ToString("N"));
         Host.Setup(Data, Path.Combine(Data, "Resources"), 1, SystemLanguage.English);

@@ -20,7 +20,7 @@ public static partial class Scenes
     }
 
     public static readonly string[] Categories = { "Hard", "Easy", "Animals", "Food", "Space", "Cars", "Sport", "Flags" };
-    public static int PicturesIn(int category) { return category == 0 ? 48 : category == 1 ? 12 : 8; }
+    public static int PicturesIn(int category) { return category == 0 ? 24 : category == 1 ? 12 : 8; }
 
     static void RegisterPictures()
     {

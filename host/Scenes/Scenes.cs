@@ -101,7 +101,7 @@ public static partial class Scenes
     {
         if (quad) return quad;
         quad = new Mesh { name = "Quad" };
-        quad.vertices = new[] { new Vector3(-0.5f, -0.5f, 0f), new Vector3(0.5f, -0.5f, 0f), new Vector3(0.5f, 0.5f, 0f), new Vector3(-0.5f, 0.5f, 0f) };
+        quad.vertices = new[] { new Vector3(-0.5f, 0f, -0.5f), new Vector3(0.5f, 0f, -0.5f), new Vector3(0.5f, 0f, 0.5f), new Vector3(-0.5f, 0f, 0.5f) };
         quad.triangles = new[] { 0, 2, 1, 0, 3, 2 };
         quad.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
         return quad;
@@ -117,13 +117,14 @@ public static partial class Scenes
                 var go = Kit.Node("Sequin " + y + " " + x, root, new Vector3((x - (columns - 1) / 2f) * step, (y - (rows - 1) / 2f) * step, 0f));
                 go.transform.localScale = Vector3.one * step;
                 go.transform.rotation = flat;
+                go.tag = "Sequin";
                 var s = go.AddComponent<Sequin>();
                 s.index = y * columns + x;
-                s.sides = new[] { Face(go, "Side0", seg.mat1, 0f, true), Face(go, "Side1", seg.mat2, 180f, false) };
-                s.shadows = new[] { Face(go, "Shadow0", seg.mat3, 0f, true), Face(go, "Shadow1", seg.mat4, 180f, false) };
+                s.sides = new[] { Face(go, "Side0", seg.mat1, 180f, true), Face(go, "Side1", seg.mat2, 0f, false) };
+                s.shadows = new[] { Face(go, "Shadow0", seg.mat3, 180f, true), Face(go, "Shadow1", seg.mat4, 0f, false) };
                 s.materials = new[] { seg.mat1, seg.mat2 };
-                go.AddComponent<SphereCollider>().radius = 0.5f;
-                go.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 0.1f);
+                go.AddComponent<BoxCollider>().size = new Vector3(1f, 0.1f, 1f);
+                go.AddComponent<SphereCollider>().enabled = false;
             }
         return root;
     }
@@ -131,7 +132,7 @@ public static partial class Scenes
     static GameObject Face(GameObject sequin, string name, Material mat, float turn, bool active)
     {
         var face = Kit.Node(name, sequin, active);
-        face.transform.localRotation = Quaternion.Euler(0f, turn, 0f);
+        face.transform.localRotation = Quaternion.Euler(0f, 0f, turn);
         face.AddComponent<MeshFilter>().sharedMesh = Quad();
         face.AddComponent<MeshRenderer>().sharedMaterial = mat;
         return face;

@@ -72,11 +72,12 @@ namespace UnityEngine
             Collect(this, includeInactive, list);
             return list.ToArray();
         }
+        // The object searched is always included; below it, inactive children are skipped unless asked for.
         static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
             list.AddRange(go.components.OfType<T>());
-            foreach (Transform child in go.transform.children.ToArray()) Collect(child.gameObject, includeInactive, list);
+            foreach (Transform child in go.transform.children.ToArray())
+                if (includeInactive || child.gameObject.activeSelf) Collect(child.gameObject, includeInactive, list);
         }
         public T GetComponentInParent<T>()
         {

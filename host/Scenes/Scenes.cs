@@ -24,7 +24,8 @@ public static partial class Scenes
             if (build != null) Engine.RegisterScene(scene, (System.Action)System.Delegate.CreateDelegate(typeof(System.Action), build));
         }
         Resources.Register("default", Kit.Texture("default"));
-        foreach (string s in new[] { "sequin1", "sequin2", "sequin3", "sequin4" }) Resources.Register("Sounds/" + s, Kit.Clip(s, 0.2f));
+        foreach (string s in new[] { "sequin1", "sequin2", "sequin3", "sequin4", "loop", "start", "success", "deny" })
+            Resources.Register("Sounds/" + s, Kit.Clip(s, 0.2f));
     }
 
     static void BuildStartup()

@@ -26,6 +26,9 @@ public static class Host
         UnityEngine.Random.InitState(seed);
         Application.systemLanguage = lang;
         Scenes.Register();
+        // A fresh start of the program: the localization singletons begin anew.
+        foreach (Type t in new[] { typeof(GameToolkit.Localization.Localization), typeof(GameToolkit.Localization.LocalizationSettings) })
+            t.GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
     }
 
     /// <summary>Loads a scene (the start-up scene when none is named) and runs its first frame.</summary>

@@ -66,6 +66,7 @@ namespace Pet {
                 else {
                     userLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), strUserLng);
                 }
+                Localization.Instance.CurrentLanguage = userLanguage;
             }
             //Если автоматическое определение языка, то вычислить язык по текущей настройке системы
             else if (lngChangeType == LanguageChangeType.Auto) {

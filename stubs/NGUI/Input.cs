@@ -36,15 +36,18 @@ public class UICamera : MonoBehaviour
         return true;
     }
 
+    // NGUI's raycast does not hit a disabled collider, so clicks and presses miss it (a release still reaches it).
+    static bool Off(GameObject go) { Collider c = go != null ? go.GetComponent<Collider>() : null; return c != null && !c.enabled; }
+
     public static void Click(GameObject go)
     {
-        if (!Begin(go)) return;
+        if (Off(go) || !Begin(go)) return;
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
     }
 
     public static void Press(GameObject go, bool pressed)
     {
-        if (!Begin(go)) return;
+        if ((pressed && Off(go)) || !Begin(go)) return;
         if (pressed) currentTouch.totalDelta = Vector2.zero;
         currentTouch.pressed = pressed ? go : null;
         UIButton button = go.GetComponent<UIButton>();

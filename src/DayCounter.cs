@@ -69,6 +69,8 @@ public class DayCounter : MonoBehaviour
 			difference = currentDate.Subtract(nextClaimDate);
 			if (!(difference.TotalSeconds >= 0.0) || !(difference.TotalSeconds < (double)updateDayTime))
 			{
+				// A missed day moves the saved midnight on, so the next day counts again.
+				if (difference.TotalSeconds >= 0.0) UpdateLastTime();
 				return;
 			}
 			GetDailyAchieve();

@@ -26,8 +26,6 @@ public class UICamera : MonoBehaviour
     static bool Begin(GameObject go)
     {
         if (go == null || !go.activeInHierarchy) return false;
-        Collider col = go.GetComponent<Collider>();
-        if (col != null && !col.enabled) return false; // NGUI's raycast misses a disabled collider
         current = list.Find(c => c != null && c.isActiveAndEnabled);
         Camera cam = current != null ? current.GetComponent<Camera>() : null;
         Vector2 pos = currentTouch.pos;

@@ -154,10 +154,9 @@ public static partial class Scenes
         rvc.shopLockDialogUI = Dialog(d, "ShopLockDialog", rvc, "ShopLockDialogYes", "CloseShopLockDialog");
         rvc.buyPriceLabel = Kit.Label(rvc.shopLockDialogUI, "Price");
         rvc.shopChoiceLockDialogUI = Dialog(d, "ShopChoiceDialog", rvc, "ShowShopLockDialog", "CloseChoiceShopLockDialog");
-        Kit.Button(rvc.shopChoiceLockDialogUI, "Video", rvc, "SimpleLockDialogYes");
         rvc.noMoneyDialogUI = Dialog(d, "NoMoneyDialog", rvc, "CloseShopLockDialog", "CloseShopLockDialog");
         rvc.rewardDialogUI = Dialog(d, "RewardDialog", rvc, "RewardDialogYes", "CloseRewardDialog");
-        rvc.rewardDialogUIFree = Dialog(d, "RewardDialogFree", rvc, "RewardDialogYes", "CloseRewardDialog");
+        rvc.rewardDialogUIFree = Dialog(d, "RewardDialogFree", rvc, "FreeReward", "CloseRewardDialog");
         rvc.bonusDialogUI = Dialog(d, "BonusDialog", rvc, "RewardDialogYes", null);
         Kit.Button(rvc.bonusDialogUI, "Close", () => rvc.bonusDialogUI.SetActive(false));
         rvc.multiplierLabel = Kit.Label(Kit.Node("Multiplier", m.gameView, false), "Label");

@@ -56,8 +56,8 @@ public class AchievementTests
         Assert.True(a.dots.All(d => d.activeSelf));
         Assert.Equal(new float[] { 1, 3, 5, 7, 9 }, A(TA.BuyAllSequinsEasy).levels);
         Assert.Equal("Easy pictures: 1/1", Label(TA.BuyAllSequinsEasy));
-        Assert.Equal(new float[] { 9, 18, 27, 36, 45 }, A(TA.BuyAllSequinsHard).levels);
-        Assert.Equal("Hard pictures: 0/9", Label(TA.BuyAllSequinsHard));
+        Assert.Equal(new float[] { 4, 8, 12, 16, 21 }, A(TA.BuyAllSequinsHard).levels);
+        Assert.Equal("Hard pictures: 0/4", Label(TA.BuyAllSequinsHard));
         Assert.Equal(new float[] { 1, 1, 1, 1, 1 }, A(TA.QuizAllLevelsComplete).levels);
         Assert.Equal("Quiz levels: 0/1", Label(TA.QuizAllLevelsComplete));
         Assert.Equal("Helix level: 7/5", Label(TA.HelixLevelReached));

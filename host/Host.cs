@@ -90,6 +90,7 @@ public static class Host
     public static void Touch(TouchPhase phase, int finger, Vector2 pos)
     {
         Input.Stage(finger, phase, pos);
+        if (phase == TouchPhase.Moved) UICamera.Drag(pos);
         if (!pointers.TryGetValue(finger, out PointerEventData data) || phase == TouchPhase.Began)
             pointers[finger] = data = new PointerEventData(EventSystem.current) { pointerId = finger };
         data.delta = pos - data.position;

@@ -661,6 +661,7 @@ public class Game : MonoBehaviour
         if (show)
         {
             PainterOn();
+            paintSide = PaintSide.First;
             menuState = MenuState.Painter;
             SetPainterSettings.I.SetColor(colors[8]);
             Segmenting.I.SetTexture(null, 1, colors[7]);
@@ -744,6 +745,7 @@ public class Game : MonoBehaviour
     public void SaveMakedColor()
     {
         RewardedVideoController.Instance.UpdateCurrencyUI();
+        presetCounter = PlayerPrefs.GetInt("PresetCounter", -1);
         int color = currentColors[0];
         int color2 = currentColors[1];
         // Preset format is "tex0,tex1,color0,color1", with "-1" for an empty texture slot. For

@@ -94,6 +94,8 @@ public class Item : MonoBehaviour
             t = Resources.Load(folder + "/" + texName) as Texture2D;
 
         Segmenting.I.SetTexture(t, side, Game.I.colors[indexColor] * Game.I.grey);
+        Game.I.currentTextures[side] = t;
+        Game.I.currentColors[side] = indexColor;
         UpdateLight();
     }
     

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UICamera, UIButton, UISlider and UIEventTrigger (outside code, not rebuilt): the host's clicks and presses are dispatched to a GameObject as NGUI would.
+// Stand-in for NGUI's UICamera, UIButton, UISlider and UIEventTrigger (outside code, not rebuilt): the host's clicks, presses and drags of a press are dispatched to a GameObject as NGUI would.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -50,6 +50,17 @@ public class UICamera : MonoBehaviour
         UIButton button = go.GetComponent<UIButton>();
         if (button != null && button.isEnabled) button.state = pressed ? UIButton.State.Pressed : UIButton.State.Normal;
         go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
+    }
+
+    // The finger moves to pos while a press is held: the pressed object gets NGUI's OnDrag.
+    public static void Drag(Vector2 pos)
+    {
+        GameObject go = currentTouch.pressed;
+        if (go == null || !go.activeInHierarchy) return;
+        currentTouch.delta = pos - currentTouch.pos;
+        currentTouch.totalDelta += currentTouch.delta;
+        currentTouch.lastPos = currentTouch.pos = pos;
+        go.SendMessage("OnDrag", currentTouch.delta, SendMessageOptions.DontRequireReceiver);
     }
 }
 
@@ -137,6 +148,19 @@ public class UISlider : MonoBehaviour
             EventDelegate.Execute(onChange);
             current = null;
         }
+    }
+
+    // As NGUI's slider: a press or drag sets the value to the touch's place across the slider's widget.
+    void OnPress(bool pressed) { if (pressed) Follow(); }
+    void OnDrag(Vector2 delta) { Follow(); }
+    void Follow()
+    {
+        UIWidget w = GetComponent<UIWidget>();
+        Camera cam = UICamera.current != null ? UICamera.current.GetComponent<Camera>() : null;
+        if (w == null || cam == null) return;
+        Vector3 p = transform.InverseTransformPoint(cam.ScreenToWorldPoint(UICamera.currentTouch.pos));
+        Vector4 d = w.drawingDimensions;
+        value = (p.x - d.x) / (d.z - d.x);
     }
 }
 

@@ -26,6 +26,8 @@ public class QuizCategorySelect : MonoBehaviour
         {
             QuizLevelItem item = NGUITools.AddChild(gridScript.grid.gameObject, levelItemPrefab).GetComponent<QuizLevelItem>();
             levelItems.Add(item);
+            // Named by its number, so each cell has its own path.
+            item.name = "Level" + levelItems.Count;
             newItems.Add(item);
         }
         // SetQuizWidgets appends, so only the new cells are handed over.

@@ -96,7 +96,6 @@ public class Segmenting : MonoBehaviour
                 }
             }
             SequinsController.I.objs = objs;
-            SequinsController.I.mini = pattern == Pattern.mini;
         }
     }
 

@@ -73,10 +73,21 @@ public static class Host
         {
             if (root.name != parts[0]) continue;
             if (parts.Length == 1) return root;
-            Transform t = root.transform.Find(parts[1]);
+            Transform t = parts[1].Contains('#') ? Nth(root.transform, parts[1]) : root.transform.Find(parts[1]);
             if (t != null) return t.gameObject;
         }
         return null;
+    }
+
+    /// <summary>A path whose names may end in "#N": the Nth of the same-named children (prefab copies share a name).</summary>
+    static Transform Nth(Transform t, string path)
+    {
+        foreach (string part in path.Split('/'))
+        {
+            string[] p = part.Split('#');
+            t = t?.Cast<Transform>().Where(c => c.name == p[0]).Skip(p.Length > 1 ? int.Parse(p[1]) - 1 : 0).FirstOrDefault();
+        }
+        return t;
     }
 
     static GameObject Need(string path)
@@ -148,7 +159,8 @@ public static class Host
             case UITexture t: return "texture=" + (t.mainTexture ? t.mainTexture.name : "none") + " color=" + t.color + " alpha=" + t.alpha;
             case UISlider s: return "value=" + s.value;
             case AudioSource a: return "clip=" + (a.clip ? a.clip.name : "none") + " playing=" + a.isPlaying + " mute=" + a.mute;
-            case Sequin q: return "face=" + (q.sides[1].activeSelf ? 1 : 0) + " isUp=" + q.isUp;
+            case Sequin q: return "face=" + (q.sides[1].activeSelf ? 1 : 0) + " isUp=" + q.isUp + (q.number ? " number=" + q.number.GetComponent<TextMesh>().text
+                + " shown=" + q.number.activeSelf + " color=" + q.currentColor + " success=" + q.success : "");
             case MonoBehaviour m when m.GetType().Assembly == typeof(Sequin).Assembly:
                 var fields = m.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)
                     .Where(f => f.DeclaringType.Assembly == typeof(Sequin).Assembly)

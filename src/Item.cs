@@ -278,6 +278,9 @@ public class Item : MonoBehaviour
 
     public void SetColor()
 	{
+        // The colours-by-numbers palette cell picks the colour that taps paint.
+        ColorsByNumbers.Instance.currentColor = color;
+        ColorsByNumbers.Instance.currentNumber = indexColor;
 	}
 	
 }

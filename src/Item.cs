@@ -280,6 +280,9 @@ public class Item : MonoBehaviour
 
     public void SetColor()
 	{
+        // The colours-by-numbers palette cell picks the colour that taps paint.
+        ColorsByNumbers.Instance.currentColor = color;
+        ColorsByNumbers.Instance.currentNumber = indexColor;
 	}
 	
 }

@@ -58,8 +58,8 @@ public class AchievementTests
         Assert.Equal("Easy pictures: 1/1", Label(TA.BuyAllSequinsEasy));
         Assert.Equal(new float[] { 4, 8, 12, 16, 21 }, A(TA.BuyAllSequinsHard).levels);
         Assert.Equal("Hard pictures: 0/4", Label(TA.BuyAllSequinsHard));
-        Assert.Equal(new float[] { 1, 1, 1, 1, 1 }, A(TA.QuizAllLevelsComplete).levels);
-        Assert.Equal("Quiz levels: 0/1", Label(TA.QuizAllLevelsComplete));
+        Assert.Equal(new float[] { 20, 40, 60, 80, 100 }, A(TA.QuizAllLevelsComplete).levels);
+        Assert.Equal("Quiz levels: 0/20", Label(TA.QuizAllLevelsComplete));
         Assert.Equal("Helix level: 7/5", Label(TA.HelixLevelReached));
         Play.NoErrors();
     }

@@ -20,6 +20,15 @@ public class SymmetryTests
         Play.Do("up " + x + " " + (y + 30));
     }
 
+    static void LongStroke(float c, float r)
+    {
+        Vector3 p = Scenes.OverCell(c, r);
+        float x = 360 + p.x, y = 640 + p.y;
+        Play.Do("down " + x + " " + (y - 100));
+        for (int d = -50; d <= 100; d += 50) Play.Do("drag " + x + " " + (y + d));
+        Play.Do("up " + x + " " + (y + 100));
+    }
+
     static Symmetry StartSymmetry(bool trained, int levels, int lockItem = 0)
     {
         Play.Start(Scenes.Startup, 0);
@@ -145,12 +154,12 @@ public class SymmetryTests
         var c = Play.Get<Couple>("Couple");
         Assert.All(c.sequinsUnderPoint, l => Assert.Equal(4, l.Count));
         Assert.Equal(1, Face(1, 2));
-        Stroke(1.5f, 2.5f);
+        LongStroke(1.5f, 2.5f);
         Assert.Equal(0, Face(1, 2));
         Assert.Equal(0, Face(2, 3));
         Assert.False(c.rotate);
         Assert.True(SequinsController.I.canRotate);
-        Stroke(3.5f, 6.5f);
+        LongStroke(3.5f, 6.5f);
         Assert.True(c.rotate);
         Assert.False(SequinsController.I.canRotate);
         Engine.Frames(60);

@@ -10,7 +10,7 @@ public static partial class Scenes
     {
         Camera cam = Cameras(out GameObject uiRoot, out GameObject uiCam);
         if (!AdMob.Instance) Kit.Node("AdMob").AddComponent<AdMob>();
-        Board(cam);
+        Board(cam).distance = 0.7f;
         MiniGameExit(uiRoot);
 
         var coupleGo = Kit.Node("Couple", null, false);

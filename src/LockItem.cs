@@ -114,7 +114,7 @@ public class LockItem : MonoBehaviour
             if (localShopUI != null)
             {
                 localShopUI.SetActive(!flag);
-                localShopUI.GetComponentInChildren<UILabel>(true).text = price.ToString();
+                localShopUI.GetComponentInChildren<UILabel>().text = price.ToString();
             }
         }
     }

@@ -253,9 +253,9 @@ public static partial class Scenes
     {
         MainMake(m);
         MainLocks(m);
+        MainQuiz(m);
         MainAchievements(m);
         MainRoulette(m);
-        MainQuiz(m);
         MainPoly(m);
         MainLanguage(m);
         MainSmallUI(m);

@@ -54,9 +54,7 @@ public static partial class Scenes
         }
         am.spriteMoney = Kit.Sprite("coin");
         am.spriteCrystal = Kit.Sprite("crystal");
-        // Counts the quiz categories' stars; the category buttons are those under the quiz grid (none: every count is 0).
-        am.quizCatHelper = amGo.AddComponent<QuizCategoriesHelper>();
-        am.quizCatHelper.categories = m.game.quizCategoriesGrid.GetComponentsInChildren<QuizCategoryItem>(true);
+        am.quizCatHelper = Host.Find("QuizCategoriesHelper").GetComponent<QuizCategoriesHelper>();
         Kit.Node("ColorsByNumbersHelper").AddComponent<ColorsByNumbersHelper>();
 
         var window = am.achievementsWindow = Kit.Node("Achievements", m.uiRoot, false);

@@ -1,5 +1,5 @@
 // The Main scene's quiz menu: a button per Game.QuizMode category, the level grid QuizCategorySelect fills, and the
-// QuizCategoriesHelper the achievements count quiz stars with (handed to an AchieveManager built before it).
+// QuizCategoriesHelper the achievements count quiz stars with.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -25,7 +25,6 @@ public static partial class Scenes
         }
         var helper = Kit.Node("QuizCategoriesHelper").AddComponent<QuizCategoriesHelper>();
         helper.categories = items.ToArray();
-        foreach (var am in Object.FindObjectsOfType<AchieveManager>()) am.quizCatHelper = helper;
 
         var cell = Kit.Prefab("QuizLevel");
         cell.AddComponent<UIWidget>();

@@ -8,6 +8,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityStandardAssets.CrossPlatformInput;
 
 public static class Host
 {
@@ -105,6 +106,10 @@ public static class Host
     {
         Input.Stage(finger, phase, pos);
         if (phase == TouchPhase.Moved) UICamera.Drag(pos);
+        // Unity's mouse axes follow the first finger's move in its frame (pixels times the default sensitivity 0.1).
+        Vector2 axes = finger == 0 && phase == TouchPhase.Moved && pointers.TryGetValue(0, out PointerEventData last) ? (pos - last.position) * 0.1f : Vector2.zero;
+        CrossPlatformInputManager.SetAxis("Mouse X", axes.x);
+        CrossPlatformInputManager.SetAxis("Mouse Y", axes.y);
         if (!pointers.TryGetValue(finger, out PointerEventData data) || phase == TouchPhase.Began)
             pointers[finger] = data = new PointerEventData(EventSystem.current) { pointerId = finger };
         data.delta = pos - data.position;
@@ -126,6 +131,8 @@ public static class Host
             if (phase == TouchPhase.Ended) { receivers.Remove(finger); pointers.Remove(finger); }
         }
         Engine.Step();
+        CrossPlatformInputManager.SetAxisZero("Mouse X");
+        CrossPlatformInputManager.SetAxisZero("Mouse Y");
     }
 
     static void Touch(TouchPhase phase, string[] a)
@@ -162,6 +169,7 @@ public static class Host
             case UI2DSprite s: return "sprite=" + (s.sprite2D ? s.sprite2D.name : "none") + " fill=" + s.fillAmount + " color=" + s.color + " alpha=" + s.alpha;
             case UITexture t: return "texture=" + (t.mainTexture ? t.mainTexture.name : "none") + " color=" + t.color + " alpha=" + t.alpha;
             case UISlider s: return "value=" + s.value;
+            case TextMesh m: return "text=\"" + m.text + "\"";
             case AudioSource a: return "clip=" + (a.clip ? a.clip.name : "none") + " playing=" + a.isPlaying + " mute=" + a.mute;
             case Sequin q: return "face=" + (q.sides[1].activeSelf ? 1 : 0) + " isUp=" + q.isUp + (q.number ? " number=" + q.number.GetComponent<TextMesh>().text
                 + " shown=" + q.number.activeSelf + " color=" + q.currentColor + " success=" + q.success : "");

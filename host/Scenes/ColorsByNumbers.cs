@@ -106,5 +106,6 @@ public static partial class Scenes
         var loading = Kit.Add<LoadingScreen>(uiRoot, "LoadingScreen", false);
         loading.label = Kit.Label(loading.gameObject, "Label", "Loading");
         Kit.Node("SceneController").AddComponent<SceneController>().loadingScreen = loading;
+        CbnSmallUI(sec, seg, cbn, picture);
     }
 }

@@ -124,6 +124,8 @@ namespace UnityEngine
             current.Clear();
             staged.Clear();
             mousePosition = Vector3.zero;
+            acceleration = new Vector3(0f, 0f, -1f);
+            gyro.attitude = Quaternion.identity;
         }
     }
 }

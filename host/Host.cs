@@ -169,6 +169,7 @@ public static class Host
             case UI2DSprite s: return "sprite=" + (s.sprite2D ? s.sprite2D.name : "none") + " fill=" + s.fillAmount + " color=" + s.color + " alpha=" + s.alpha;
             case UITexture t: return "texture=" + (t.mainTexture ? t.mainTexture.name : "none") + " color=" + t.color + " alpha=" + t.alpha;
             case UISlider s: return "value=" + s.value;
+            case UnityEngine.UI.Text t: return "text=\"" + t.text + "\"";
             case TextMesh m: return "text=\"" + m.text + "\"";
             case AudioSource a: return "clip=" + (a.clip ? a.clip.name : "none") + " playing=" + a.isPlaying + " mute=" + a.mute;
             case Sequin q: return "face=" + (q.sides[1].activeSelf ? 1 : 0) + " isUp=" + q.isUp + (q.number ? " number=" + q.number.GetComponent<TextMesh>().text

@@ -25,8 +25,8 @@ public class BlockGenerator : MonoBehaviour
     public TypePartProperties[] typePart_Properties;
 
     [Header("Gap (units)")]
-    public int minGapUnits = 3;
-    public int maxGapUnits = 5;
+    public int minGapUnits = 4;
+    public int maxGapUnits = 6;
 
     [Header("Part length (units)")]
     public int minPartUnits = 2;
@@ -58,7 +58,10 @@ public class BlockGenerator : MonoBehaviour
             {
                 MeshGenerator.Part part = new MeshGenerator.Part();
                 part.angleUnit = length;
-                part.angleOffsetUnit = (startUnit + unit) % unitsCount;
+                // The mesh spans angleUnit units counterclockwise from its start, and
+                // MeshGenerator turns it clockwise (Unity's Rotate about up) by the offset, so a
+                // part starting at unit s takes the offset -s.
+                part.angleOffsetUnit = (unitsCount - (startUnit + unit) % unitsCount) % unitsCount;
                 part.typePartIndex = typeIndex;
 
                 GameObject partObj = MeshGenerator.Instance.GenerateMesh(part);

@@ -118,7 +118,8 @@ namespace UnityEngine
             Bounds wb = Physics.WorldBounds(transform, m.bounds);
             if (!Physics.RaySphere(o, d, wb.center, wb.extents.magnitude + r, out float t0)) return false;
             var v = new Vector3[m.V.Length];
-            for (int i = 0; i < v.Length; i++) v[i] = transform.TransformPoint(m.V[i]);
+            Matrix4x4 w = transform.localToWorldMatrix;
+            for (int i = 0; i < v.Length; i++) v[i] = w.MultiplyPoint3x4(m.V[i]);
             int[] tr = m.T;
             float best = float.PositiveInfinity;
             for (int i = 0; i + 2 < tr.Length; i += 3)
@@ -223,8 +224,9 @@ namespace UnityEngine
         internal static Bounds WorldBounds(Transform t, Bounds local)
         {
             Vector3 c = local.center, e = local.extents;
-            var b = new Bounds(t.TransformPoint(c - e), Vector3.zero);
-            for (int i = 1; i < 8; i++) b.Encapsulate(t.TransformPoint(c + new Vector3((i & 1) != 0 ? -e.x : e.x, (i & 2) != 0 ? -e.y : e.y, (i & 4) != 0 ? -e.z : e.z)));
+            Matrix4x4 w = t.localToWorldMatrix;
+            var b = new Bounds(w.MultiplyPoint3x4(c - e), Vector3.zero);
+            for (int i = 1; i < 8; i++) b.Encapsulate(w.MultiplyPoint3x4(c + new Vector3((i & 1) != 0 ? -e.x : e.x, (i & 2) != 0 ? -e.y : e.y, (i & 4) != 0 ? -e.z : e.z)));
             return b;
         }
 

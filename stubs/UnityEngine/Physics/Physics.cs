@@ -118,8 +118,8 @@ namespace UnityEngine
             Bounds wb = Physics.WorldBounds(transform, m.bounds);
             if (!Physics.RaySphere(o, d, wb.center, wb.extents.magnitude + r, out float t0)) return false;
             var v = new Vector3[m.V.Length];
-            Matrix4x4 w = transform.localToWorldMatrix;
-            for (int i = 0; i < v.Length; i++) v[i] = w.MultiplyPoint3x4(m.V[i]);
+            Matrix4x4 world = transform.localToWorldMatrix;
+            for (int i = 0; i < v.Length; i++) v[i] = world.MultiplyPoint3x4(m.V[i]);
             int[] tr = m.T;
             float best = float.PositiveInfinity;
             for (int i = 0; i + 2 < tr.Length; i += 3)

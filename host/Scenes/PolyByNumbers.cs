@@ -45,12 +45,7 @@ public static partial class Scenes
         cam.gameObject.AddComponent<UserFacePicker>().raycastCamera = cam;
         if (!AdMob.Instance) Kit.Node("AdMob").AddComponent<AdMob>();
 
-        var sound = Kit.Node("Sound");
-        var sp = sound.AddComponent<SoundPlayer>();
-        sp.oneShotSoundsSource = Kit.Add<AudioSource>(sound, "OneShots");
-        sp.loopSoundSource = Kit.Add<AudioSource>(sound, "Loop");
-        sp.loopSoundSource.loop = true;
-        sp.sources = new[] { sp.oneShotSoundsSource, sp.loopSoundSource };
+        Sound();
 
         // The part button: a press holds it over the model; its icon (a thumbnail) sits in a drag holder; its number.
         var button = Kit.Prefab("PartButton");

@@ -77,19 +77,9 @@ public static partial class Scenes
         q.categoryRewardLabel = Kit.Label(q.categoryRewardContainer, "Label");
         Kit.Button(congrats, "Menu", q, "SaveModeAndGoToMainCategories");
 
-        var rvcGo = Kit.Node("RVC", null, false);
-        var rvc = rvcGo.AddComponent<RewardedVideoController>();
-        rvc.noLockItems = true;
+        var rvc = SmallRvc(Kit.Node("RVCDialogs", ui));
         rvc.currencyLabel = Kit.Label(ui, "Currency", "0");
-        rvc.rewardAmountLabel = Kit.Label(rvcGo, "RewardAmount");
-        rvc.rewardAmountLabelFree = Kit.Label(rvcGo, "RewardAmountFree");
-        rvc.simpleLockDialogUI = Kit.Node("SimpleLockDialog", rvcGo, false);
-        rvc.shopLockDialogUI = Kit.Node("ShopLockDialog", rvcGo, false);
-        rvc.rewardDialogUI = Kit.Node("RewardDialog", rvcGo, false);
-        rvc.rewardDialogUIFree = Kit.Node("RewardDialogFree", rvcGo, false);
-        rvc.successSound = Kit.Clip("success");
-        rvc.denySound = Kit.Clip("deny");
-        rvcGo.SetActive(true);
+        rvc.gameObject.SetActive(true);
 
         var loading = Kit.Add<LoadingScreen>(ui, "LoadingScreen", false);
         loading.label = Kit.Label(loading.gameObject, "Label", "Loading");

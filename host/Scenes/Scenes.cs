@@ -85,16 +85,40 @@ public static partial class Scenes
         sc.loopSound = Kit.Clip("loop", 2f);
         sc.startSound = Kit.Clip("start");
 
+        var ssc = Sound().AddComponent<SequinsSoundController>();
+        ssc.sequinsSounds = new[] { Kit.Clip("sequin1", 0.2f), Kit.Clip("sequin2", 0.2f) };
+        ssc.sequins2Sounds = new[] { Kit.Clip("sequin3", 0.2f), Kit.Clip("sequin4", 0.2f) };
+        return sc;
+    }
+
+    /// <summary>SoundPlayer with its one-shot and loop sources.</summary>
+    public static GameObject Sound()
+    {
         var sound = Kit.Node("Sound");
         var sp = sound.AddComponent<SoundPlayer>();
         sp.oneShotSoundsSource = Kit.Add<AudioSource>(sound, "OneShots");
         sp.loopSoundSource = Kit.Add<AudioSource>(sound, "Loop");
         sp.loopSoundSource.loop = true;
         sp.sources = new[] { sp.oneShotSoundsSource, sp.loopSoundSource };
-        var ssc = sound.AddComponent<SequinsSoundController>();
-        ssc.sequinsSounds = new[] { Kit.Clip("sequin1", 0.2f), Kit.Clip("sequin2", 0.2f) };
-        ssc.sequins2Sounds = new[] { Kit.Clip("sequin3", 0.2f), Kit.Clip("sequin4", 0.2f) };
-        return sc;
+        return sound;
+    }
+
+    /// <summary>A mini-game's RewardedVideoController: no lock lists, only the labels and dialogs its Awake and videos use.</summary>
+    public static RewardedVideoController SmallRvc(GameObject dialogs)
+    {
+        var rvcGo = Kit.Node("RVC", null, false);
+        var rvc = rvcGo.AddComponent<RewardedVideoController>();
+        rvc.noLockItems = true;
+        rvc.rewardAmountLabel = Kit.Label(dialogs, "RewardAmount");
+        rvc.rewardAmountLabelFree = Kit.Label(dialogs, "RewardAmountFree");
+        rvc.simpleLockDialogUI = Kit.Node("SimpleLockDialog", dialogs, false);
+        rvc.shopLockDialogUI = Kit.Node("ShopLockDialog", dialogs, false);
+        rvc.shopChoiceLockDialogUI = Kit.Node("ShopChoiceDialog", dialogs, false);
+        rvc.rewardDialogUI = Kit.Node("RewardDialog", dialogs, false);
+        rvc.rewardDialogUIFree = Kit.Node("RewardDialogFree", dialogs, false);
+        rvc.successSound = Kit.Clip("success");
+        rvc.denySound = Kit.Clip("deny");
+        return rvc;
     }
 
     static Mesh quad;

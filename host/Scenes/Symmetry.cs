@@ -87,20 +87,7 @@ public static partial class Scenes
         var ok = Kit.Button(s.congratsDialog, "Ok", s, "NextLevel");
         EventDelegate.Add(ok.GetComponent<UIButton>().onClick, () => { exit.UpdateMenu(); SceneManager.LoadSceneAsync("Main"); });
 
-        var rvcGo = Kit.Node("RVC", null, false);
-        var rvc = rvcGo.AddComponent<RewardedVideoController>();
-        rvc.noLockItems = true;
-        var d = Kit.Node("RVCDialogs", uiRoot);
-        rvc.rewardAmountLabel = Kit.Label(d, "RewardAmount");
-        rvc.rewardAmountLabelFree = Kit.Label(d, "RewardAmountFree");
-        rvc.simpleLockDialogUI = Kit.Node("SimpleLockDialog", d, false);
-        rvc.shopLockDialogUI = Kit.Node("ShopLockDialog", d, false);
-        rvc.shopChoiceLockDialogUI = Kit.Node("ShopChoiceDialog", d, false);
-        rvc.rewardDialogUI = Kit.Node("RewardDialog", d, false);
-        rvc.rewardDialogUIFree = Kit.Node("RewardDialogFree", d, false);
-        rvc.successSound = Kit.Clip("success");
-        rvc.denySound = Kit.Clip("deny");
-        rvcGo.SetActive(true);
+        SmallRvc(Kit.Node("RVCDialogs", uiRoot)).gameObject.SetActive(true);
         symGo.SetActive(true);
     }
 

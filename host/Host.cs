@@ -172,6 +172,9 @@ public static class Host
             case UnityEngine.UI.Text t: return "text=\"" + t.text + "\"";
             case TextMesh m: return "text=\"" + m.text + "\"";
             case AudioSource a: return "clip=" + (a.clip ? a.clip.name : "none") + " playing=" + a.isPlaying + " mute=" + a.mute;
+            // A ring's parts as start+length in degrees ahead of the ball: a drag to the right turns them toward it.
+            case HelixBlock b: return "posInfo=" + b.posInfo + " isThrown=" + b.isThrown + " parts=" + string.Join(" ", b.parts.Select(p => Mathf.Round(Mathf.Repeat(-p.transform.eulerAngles.y - 270f, 360f))
+                + "+" + p.mc.sharedMesh.vertexCount / 18 * 10 + (p.isDeath ? " death" : "")));
             case Sequin q: return "face=" + (q.sides[1].activeSelf ? 1 : 0) + " isUp=" + q.isUp + (q.number ? " number=" + q.number.GetComponent<TextMesh>().text
                 + " shown=" + q.number.activeSelf + " color=" + q.currentColor + " success=" + q.success : "");
             case MonoBehaviour m when m.GetType().Assembly == typeof(Sequin).Assembly:

@@ -76,9 +76,9 @@ public static partial class Scenes
         hg.musicAudioSource = Kit.Add<AudioSource>(world, "Music");
         hg.musicAudioSource.loop = true;
         hg.musicClips = new[] { Kit.Clip("helix_music1", 2f), Kit.Clip("helix_music2", 2f) };
-        hg.soundThrowBlock = Sound(hg.gameObject, "ThrowBlock");
-        hg.soundImmortalBallDestroy = Sound(hg.gameObject, "ImmortalDestroy");
-        hg.soundWin = Sound(hg.gameObject, "Win");
+        hg.soundThrowBlock = HelixSound(hg.gameObject, "ThrowBlock");
+        hg.soundImmortalBallDestroy = HelixSound(hg.gameObject, "ImmortalDestroy");
+        hg.soundWin = HelixSound(hg.gameObject, "Win");
         var fireworks = Kit.Node("Fireworks", world);
         hg.fireworksParticles = new ParticleSystem[2];
         for (int i = 0; i < 2; i++)
@@ -144,19 +144,12 @@ public static partial class Scenes
         }
         Kit.Button(screen, "Close", sel, "HideSelect");
 
-        var rvcGo = Kit.Node("RVC");
-        var rvc = rvcGo.AddComponent<RewardedVideoController>();
-        rvc.noLockItems = true;
+        var rvc = SmallRvc(Kit.Node("RVCDialogs", ui));
         rvc.currencyLabel = Kit.Label(ui, "Coins");
-        rvc.rewardAmountLabel = Kit.Label(rvcGo, "RewardAmount");
-        rvc.rewardAmountLabelFree = Kit.Label(rvcGo, "RewardAmountFree");
-        foreach (string d in new[] { "simpleLockDialogUI", "shopLockDialogUI", "shopChoiceLockDialogUI", "rewardDialogUI", "rewardDialogUIFree" })
-            typeof(RewardedVideoController).GetField(d).SetValue(rvc, Kit.Node(d, rvcGo, false));
-        rvc.successSound = Kit.Clip("success");
-        rvc.denySound = Kit.Clip("deny");
+        rvc.gameObject.SetActive(true);
     }
 
-    static AudioSource Sound(GameObject parent, string name)
+    static AudioSource HelixSound(GameObject parent, string name)
     {
         var a = Kit.Add<AudioSource>(parent, name);
         a.playOnAwake = false;

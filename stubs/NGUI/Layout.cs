@@ -5,10 +5,7 @@ using UnityEngine;
 public class UIGrid : MonoBehaviour
 {
     public enum Arrangement { Horizontal, Vertical, CellSnap }
-    public enum Sorting { None, Alphabetic }
-
     public Arrangement arrangement = Arrangement.Horizontal;
-    public Sorting sorting = Sorting.None;
     public int maxPerLine;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
@@ -19,15 +16,12 @@ public class UIGrid : MonoBehaviour
     protected virtual void Start() { Reposition(); enabled = false; }
     protected virtual void Update() { Reposition(); enabled = false; }
 
-    public List<Transform> GetChildList()
+    // The children laid out, in sibling order; inactive ones are skipped when hideInactive is set.
+    internal static List<Transform> Children(Transform parent, bool hideInactive)
     {
         List<Transform> list = new List<Transform>();
-        for (int i = 0; i < transform.childCount; i++)
-        {
-            Transform t = transform.GetChild(i);
+        foreach (Transform t in parent)
             if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        }
-        if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
         return list;
     }
 
@@ -35,7 +29,7 @@ public class UIGrid : MonoBehaviour
     public virtual void Reposition()
     {
         int x = 0, y = 0;
-        foreach (Transform t in GetChildList())
+        foreach (Transform t in Children(transform, hideInactive))
         {
             Vector3 p = t.localPosition;
             if (arrangement == Arrangement.CellSnap)
@@ -54,11 +48,9 @@ public class UIGrid : MonoBehaviour
 public class UITable : MonoBehaviour
 {
     public enum Direction { Down, Up }
-    public enum Sorting { None, Alphabetic }
 
     public int columns;
     public Direction direction = Direction.Down;
-    public Sorting sorting = Sorting.None;
     public bool hideInactive = true;
     public Vector2 padding = Vector2.zero;
 
@@ -67,17 +59,6 @@ public class UITable : MonoBehaviour
     protected virtual void Start() { Reposition(); enabled = false; }
     protected virtual void LateUpdate() { Reposition(); enabled = false; }
 
-    public List<Transform> GetChildList()
-    {
-        List<Transform> list = new List<Transform>();
-        for (int i = 0; i < transform.childCount; i++)
-        {
-            Transform t = transform.GetChild(i);
-            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        }
-        if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        return list;
-    }
 
     // Bounds (left, bottom, right, top) of the active widgets under t, in t's space.
     static Vector4 Bounds(Transform t)
@@ -102,7 +83,7 @@ public class UITable : MonoBehaviour
     // as its tallest; a child's bounds sit at its cell's top-left corner (bottom-left going Up), inset by padding.
     public virtual void Reposition()
     {
-        List<Transform> children = GetChildList();
+        List<Transform> children = UIGrid.Children(transform, hideInactive);
         int n = children.Count, cols = columns > 0 ? Mathf.Min(columns, Mathf.Max(n, 1)) : Mathf.Max(n, 1);
         Vector4[] bounds = new Vector4[n];
         float[] colW = new float[cols], rowH = new float[(n + cols - 1) / cols];

@@ -24,7 +24,6 @@ public static partial class Scenes
         uiRoot.transform.position = new Vector3(100f, 0f, 0f);
         uiRoot.transform.localScale = Vector3.one * (2f / 1280f);
         uiCam.GetComponent<Camera>().nearClipPlane = -10f;
-        if (!AdMob.Instance) Kit.Node("AdMob").AddComponent<AdMob>();
 
         SequinsController sc = Board(cam, CbnColumns, CbnRows);
         Segmenting seg = sc.transform.parent.GetComponent<Segmenting>();
@@ -103,9 +102,7 @@ public static partial class Scenes
         hints.button = Kit.Button(hintsGo, "Hint").AddComponent<UI2DSprite>();
         hints.HintForAd = Kit.Node("HintForAd", hintsGo, false);
 
-        var loading = Kit.Add<LoadingScreen>(uiRoot, "LoadingScreen", false);
-        loading.label = Kit.Label(loading.gameObject, "Label", "Loading");
-        Kit.Node("SceneController").AddComponent<SceneController>().loadingScreen = loading;
+        SceneLoading(uiRoot);
         CbnSmallUI(sec, seg, cbn, picture);
     }
 }

@@ -9,7 +9,6 @@ public static partial class Scenes
     static void BuildCouple()
     {
         Camera cam = Cameras(out GameObject uiRoot, out GameObject uiCam);
-        if (!AdMob.Instance) Kit.Node("AdMob").AddComponent<AdMob>();
         Board(cam).distance = 0.7f;
         MiniGameExit(uiRoot);
 

@@ -11,7 +11,6 @@ public static partial class Scenes
         cam.transform.position = new Vector3(0f, 3f, -6f);
         cam.transform.rotation = Quaternion.Euler(20f, 0f, 0f);
         cam.gameObject.AddComponent<HelixCamera>();
-        if (!AdMob.Instance) Kit.Node("AdMob").AddComponent<AdMob>();
         GameObject back = MiniGameExit(uiRoot).gameObject;
 
         var world = Kit.Node("Helix");

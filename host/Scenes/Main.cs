@@ -36,7 +36,6 @@ public static partial class Scenes
     {
         var m = new MainRefs();
         m.cam = Cameras(out m.uiRoot, out m.uiCam);
-        Kit.Node("AdMob").AddComponent<AdMob>();
         m.sc = Board(m.cam);
         if (!Resources.Load("Pictures/Hard/p0a")) RegisterPictures();
 
@@ -97,9 +96,7 @@ public static partial class Scenes
             b.AddComponent<BoxCollider>();
             EventDelegate.Add(b.AddComponent<UIButton>().onClick, () => { b.GetComponent<MenuButton>().UpdateMenu(); SceneManager.LoadSceneAsync(name); });
         }
-        var loading = Kit.Add<LoadingScreen>(m.uiRoot, "LoadingScreen", false);
-        loading.label = Kit.Label(loading.gameObject, "Label", "Loading");
-        Kit.Node("SceneController").AddComponent<SceneController>().loadingScreen = loading;
+        SceneLoading(m.uiRoot);
 
         MainCurrency(m);
         MainSelect(m, scroll);

@@ -43,7 +43,6 @@ public static partial class Scenes
         var orbit = cam.gameObject.AddComponent<MouseOrbitZoom>();
         orbit.target = Kit.Node("Target").transform;
         cam.gameObject.AddComponent<UserFacePicker>().raycastCamera = cam;
-        if (!AdMob.Instance) Kit.Node("AdMob").AddComponent<AdMob>();
 
         Sound();
 

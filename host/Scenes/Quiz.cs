@@ -29,7 +29,6 @@ public static partial class Scenes
     {
         if (!Resources.Load("QuizPrefabs/QuizCategory0")) RegisterQuiz();
         var cam = Cameras(out GameObject ui, out GameObject uiCam);
-        if (!AdMob.Instance) Kit.Node("AdMob").AddComponent<AdMob>();
         Board(cam);
         var q = Kit.Node("Quiz").AddComponent<Quiz>();
         q.maxSequins = 8;
@@ -81,9 +80,7 @@ public static partial class Scenes
         rvc.currencyLabel = Kit.Label(ui, "Currency", "0");
         rvc.gameObject.SetActive(true);
 
-        var loading = Kit.Add<LoadingScreen>(ui, "LoadingScreen", false);
-        loading.label = Kit.Label(loading.gameObject, "Label", "Loading");
-        Kit.Node("SceneController").AddComponent<SceneController>().loadingScreen = loading;
+        SceneLoading(ui);
     }
 
     static GameObject[] Stars(GameObject dialog)

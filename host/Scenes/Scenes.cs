@@ -39,9 +39,10 @@ public static partial class Scenes
         load.levelName = "Main";
     }
 
-    /// <summary>The cameras every sequins scene has: the board's perspective camera and NGUI's camera.</summary>
+    /// <summary>The cameras every scene after start-up has (the board's perspective camera and NGUI's camera), and the ad service if none lives on.</summary>
     public static Camera Cameras(out GameObject uiRoot, out GameObject uiCam)
     {
+        if (!AdMob.Instance) Kit.Node("AdMob").AddComponent<AdMob>();
         var main = Kit.Node("Main Camera", null, new Vector3(0f, 0f, -10f));
         main.tag = "MainCamera";
         var cam = main.AddComponent<Camera>();
@@ -89,6 +90,14 @@ public static partial class Scenes
         ssc.sequinsSounds = new[] { Kit.Clip("sequin1", 0.2f), Kit.Clip("sequin2", 0.2f) };
         ssc.sequins2Sounds = new[] { Kit.Clip("sequin3", 0.2f), Kit.Clip("sequin4", 0.2f) };
         return sc;
+    }
+
+    /// <summary>The scene's hidden loading screen and the SceneController that shows it before a scene change.</summary>
+    public static void SceneLoading(GameObject uiRoot)
+    {
+        var loading = Kit.Add<LoadingScreen>(uiRoot, "LoadingScreen", false);
+        loading.label = Kit.Label(loading.gameObject, "Label", "Loading");
+        Kit.Node("SceneController").AddComponent<SceneController>().loadingScreen = loading;
     }
 
     /// <summary>SoundPlayer with its one-shot and loop sources.</summary>

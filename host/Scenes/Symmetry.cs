@@ -59,7 +59,6 @@ public static partial class Scenes
     static void BuildSymmetry()
     {
         Camera cam = Cameras(out GameObject uiRoot, out GameObject uiCam);
-        if (!AdMob.Instance) Kit.Node("AdMob").AddComponent<AdMob>();
         var sc = Board(cam);
         sc.GetComponentInParent<Segmenting>().pattern = Segmenting.Pattern.mini;
         if (!Resources.Load(SymmetryLevels + 0)) RegisterSymmetryLevels();
@@ -94,9 +93,7 @@ public static partial class Scenes
     /// <summary>A mini-game's way back to Main (MenuButton's loading screen, then the scene) and the loading screen itself.</summary>
     static MenuButton MiniGameExit(GameObject uiRoot)
     {
-        var loading = Kit.Add<LoadingScreen>(uiRoot, "LoadingScreen", false);
-        loading.label = Kit.Label(loading.gameObject, "Label", "Loading");
-        Kit.Node("SceneController").AddComponent<SceneController>().loadingScreen = loading;
+        SceneLoading(uiRoot);
         var back = Kit.Button(uiRoot, "Back");
         var exit = back.AddComponent<MenuButton>();
         EventDelegate.Add(back.GetComponent<UIButton>().onClick, () => { exit.UpdateMenu(); SceneManager.LoadSceneAsync("Main"); });

@@ -77,7 +77,7 @@ public static class Host
         {
             if (root.name != parts[0]) continue;
             if (parts.Length == 1) return root;
-            Transform t = parts[1].Contains('#') ? Nth(root.transform, parts[1]) : root.transform.Find(parts[1]);
+            Transform t = Nth(root.transform, parts[1]);
             if (t != null) return t.gameObject;
         }
         return null;

@@ -193,17 +193,8 @@ public static partial class Scenes
         item.lght = new GameObject[0];
         inapp.InAppLocker = Kit.Button(cell, "InAppLocker", inapp, "OnButtonClick", false);
 
-        var gridGo = Kit.Node("Grid", scroll.gameObject);
-        var grid = gridGo.AddComponent<UIGrid>();
-        grid.maxPerLine = 3;
-        var resizer = gridGo.AddComponent<GridResizer>();
-        resizer.grid = grid;
-        resizer.scroll = scroll;
-        resizer.widget = scroll.gameObject.AddComponent<UIWidget>();
-        resizer.widget.width = 720;
-        resizer.items = new List<UI2DSprite>();
-        resizer.itemsWidgets = new List<UIWidget>();
-        resizer.SizeMultiplier = resizer.WidthMultiplier = resizer.HeightMultiplier = 0.3f;
+        scroll.gameObject.AddComponent<UIWidget>().width = 720;
+        var resizer = ScrollGrid(Kit.Node("Grid", scroll.gameObject), scroll, 3, 0.3f);
 
         var settings = Kit.Node("SelectItemsSettings").AddComponent<SelectItemsSettings>();
         settings.folder = "Pictures";
@@ -231,6 +222,21 @@ public static partial class Scenes
             mm.buttons[c] = b.AddComponent<UI2DSprite>();
             b.AddComponent<UIButton>().onClick.Add(new EventDelegate(mm, "UpdateMenu"));
         }
+    }
+
+    /// <summary>A grid in the menu's scroll view, its cells sized from the view's width by GridResizer.</summary>
+    public static GridResizer ScrollGrid(GameObject go, UIScrollView scroll, int perLine, float size)
+    {
+        var grid = go.AddComponent<UIGrid>();
+        grid.maxPerLine = perLine;
+        var resizer = go.AddComponent<GridResizer>();
+        resizer.grid = grid;
+        resizer.scroll = scroll;
+        resizer.widget = scroll.GetComponent<UIWidget>();
+        resizer.items = new List<UI2DSprite>();
+        resizer.itemsWidgets = new List<UIWidget>();
+        resizer.SizeMultiplier = resizer.WidthMultiplier = resizer.HeightMultiplier = size;
+        return resizer;
     }
 
     static void MainSound(MainRefs m)

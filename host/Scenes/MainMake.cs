@@ -25,15 +25,7 @@ public static partial class Scenes
         Kit.Button(g.makeGrid, "Paint", () => { g.ShowMain(false); paint.SetActive(true); g.OpenPainterMenu(); });
 
         var gridGo = Kit.Node("Presets", g.makeGrid);
-        var resizer = gridGo.AddComponent<GridResizer>();
-        resizer.grid = gridGo.AddComponent<UIGrid>();
-        resizer.grid.maxPerLine = 3;
-        resizer.scroll = g.scroll.GetComponent<UIScrollView>();
-        resizer.widget = g.scroll.GetComponent<UIWidget>();
-        resizer.items = new List<UI2DSprite>();
-        resizer.itemsWidgets = new List<UIWidget>();
-        resizer.SizeMultiplier = resizer.WidthMultiplier = resizer.HeightMultiplier = 0.3f;
-        g.makeGridResizer = resizer;
+        var resizer = g.makeGridResizer = ScrollGrid(gridGo, g.scroll.GetComponent<UIScrollView>(), 3, 0.3f);
 
         var preset = Kit.Prefab("Preset");
         preset.AddComponent<UI2DSprite>();

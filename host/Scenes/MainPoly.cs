@@ -43,15 +43,8 @@ public static partial class Scenes
         pop.OnFinished = new List<EventDelegate> { new EventDelegate(item, "UpdateSprites") };
 
         GameObject view = m.game.colorsByNumbersGrid;
-        var grid = Kit.Add<UIGrid>(view, "Grid", false);
-        grid.maxPerLine = 3;
-        var resizer = grid.gameObject.AddComponent<GridResizer>();
-        resizer.grid = grid;
-        resizer.scroll = m.game.scroll.GetComponent<UIScrollView>();
-        resizer.widget = m.game.scroll.GetComponent<UIWidget>();
-        resizer.items = new List<UI2DSprite>();
-        resizer.itemsWidgets = new List<UIWidget>();
-        resizer.SizeMultiplier = resizer.WidthMultiplier = resizer.HeightMultiplier = 0.3f;
+        var resizer = ScrollGrid(Kit.Node("Grid", view, false), m.game.scroll.GetComponent<UIScrollView>(), 3, 0.3f);
+        var grid = resizer.grid;
 
         var select = view.AddComponent<SelectGeneratorCBN>();
         select.lockItemPrefab = cell;

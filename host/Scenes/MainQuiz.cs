@@ -36,16 +36,8 @@ public static partial class Scenes
         level.lockObject = Kit.Sprite2D(cell, "Lock", Kit.Sprite("lock")).gameObject;
 
         var gridGo = Kit.Node("QuizLevels", g.scroll, false);
-        var grid = gridGo.AddComponent<UIGrid>();
-        grid.maxPerLine = 4;
-        grid.hideInactive = true;
-        var resizer = gridGo.AddComponent<GridResizer>();
-        resizer.grid = grid;
-        resizer.scroll = g.scroll.GetComponent<UIScrollView>();
-        resizer.widget = g.scroll.GetComponent<UIWidget>();
-        resizer.items = new List<UI2DSprite>();
-        resizer.itemsWidgets = new List<UIWidget>();
-        resizer.SizeMultiplier = resizer.WidthMultiplier = resizer.HeightMultiplier = 0.22f;
+        var resizer = ScrollGrid(gridGo, g.scroll.GetComponent<UIScrollView>(), 4, 0.22f);
+        resizer.grid.hideInactive = true;
         g.quizLevelsGrids = new[] { gridGo };
 
         var select = Kit.Node("QuizCategorySelect").AddComponent<QuizCategorySelect>();

@@ -63,6 +63,7 @@ public class CustomTimeBasedItem : TimeBasedItem
             rewardType = TypeOfReward.Video;
             timerLabel.gameObject.SetActive(true);
             freeButton.SetActive(false);
+            rouletteScript.coins = rouletteVideoShown;
             if (rouletteVideoShown > 0 && rouletteVideoShown < rouletteScript.maxCoins)
             {
                 videoButton.SetActive(true);

@@ -249,9 +249,7 @@ public class Game : MonoBehaviour
 						// Cleared before opening the category so the jump happens only once per
 						// stored toggle.
 						PlayerPrefs.SetInt("ModeToggle", 0);
-						// Uses the current quizMode field; the "QuizMode" string saved by SaveMode
-						// is not read here.
-						OpenQuizCategory(quizMode.ToString());
+						OpenQuizCategory(PlayerPrefs.GetString("QuizMode"));
 					}
 					break;
 

@@ -86,11 +86,9 @@ public class QuizCategoryItem : MonoBehaviour
                     available = true;
                     PlayerPrefs.SetInt("Available" + gameObject.name, 1);
                     PlayerPrefs.SetInt("Attempts" + gameObject.name, 5);
-                    // Checks the count under this object's name but writes under the "QuizMode"
-                    // key, which names the category opened last.
                     if (PlayerPrefs.HasKey("NumAd" + gameObject.name) && PlayerPrefs.GetInt("NumAd" + gameObject.name) == 0)
                     {
-                        PlayerPrefs.SetInt("NumAd" + PlayerPrefs.GetString("QuizMode"), 2);
+                        PlayerPrefs.SetInt("NumAd" + gameObject.name, 2);
                     }
                     timeLable.transform.parent.gameObject.SetActive(false);
                 }
@@ -116,8 +114,7 @@ public class QuizCategoryItem : MonoBehaviour
             gameObject.GetComponent<BoxCollider>().enabled = true;
             PlayerPrefs.SetInt("NumAd" + gameObject.name, 2);
             PlayerPrefs.SetInt("Available" + gameObject.name, 1);
-            // Refills attempts under the "QuizMode" key, not under this category's name.
-            PlayerPrefs.SetInt("Attempts" + PlayerPrefs.GetString("QuizMode"), 5);
+            PlayerPrefs.SetInt("Attempts" + gameObject.name, 5);
         }
     }
 

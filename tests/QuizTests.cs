@@ -68,6 +68,17 @@ public class QuizTests
     }
 
     [Fact]
+    public void BackFromTheQuizOpensTheLevelsOfTheCategoryPlayed()
+    {
+        StartQuiz("Sights");
+        Play.Do("click UI Root/Back");
+        Engine.Frames(60);
+        Assert.Equal(1120, Play.Get<QuizLevelItem>(Levels + "Level1").index);
+        Assert.Equal("Sights", PlayerPrefs.GetString("QuizMode"));
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void TouchRevealsThePictureAndTheRightAnswerWinsStarsAndTheNextLevel()
     {
         StartQuiz("Sights");
@@ -163,6 +174,24 @@ public class QuizTests
         Play.Start("Quiz", 5, keepData: true);
         Assert.True(Quiz.I.available);
         Assert.False(Play.Find("UI Root/LoseBg").activeSelf);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void ARefillGoesToTheCategoryWhoseCountdownEndedNotTheOnePlayedLast()
+    {
+        Prefs("QuizMode", "Auto", "AttemptsAuto", 1, "AvailableAuto", 0, "NumAdAuto", 0, "AutoTime", Ago(10),
+            "AvailableSights", 0, "NumAdSights", 0, "SightsTime", Ago(Scenes.QuizDelay - 2),
+            "AvailableApp", 0, "NumAdApp", 0, "AppTime", Ago(Scenes.QuizDelay + 1));
+        Play.Start("Main", 60, keepData: true);
+        Play.Do("click UI Root/Main/Tabs/Quiz");
+        Assert.True(Play.Find(Cats + "Sights/Timer").activeSelf);
+        System.Threading.Thread.Sleep(2000);
+        Engine.Frames(1);
+        Assert.Equal(5, PlayerPrefs.GetInt("AttemptsSights"));
+        Assert.Equal(2, PlayerPrefs.GetInt("NumAdApp"));
+        Assert.Equal(1, PlayerPrefs.GetInt("AttemptsAuto"));
+        Assert.Equal(0, PlayerPrefs.GetInt("NumAdAuto"));
         Play.NoErrors();
     }
 

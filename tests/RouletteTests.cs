@@ -161,6 +161,23 @@ public class RouletteTests
     }
 
     [Fact]
+    public void VideoSpinsGoOnFromTheSavedCountAfterARestart()
+    {
+        Open();
+        SpinAndStop();
+        SpinAndStop();
+        Open(true);
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.True(On("Spin/Video"));
+            SpinAndStop();
+        }
+        Assert.Equal(0, PlayerPrefs.GetInt("timebaseditem_0_video_shown"));
+        Assert.False(On("Spin/Video"));
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void AnUnwatchedVideoGivesNoSpin()
     {
         Open();

@@ -199,6 +199,10 @@ public class Game : MonoBehaviour
 
     private void Start()
     {
+        // Puts the mask saved by Item.SetMask back on the faces.
+        foreach (GameObject go in gameObjs)
+            foreach (Item it in go.GetComponentsInChildren<Item>(true))
+                if (it.mask && it.indexColor == PlayerPrefs.GetInt("SequinsMask", -1)) it.SetMask();
         if (menuState== MenuState.ColorsByNumbers)
         {
             MakeAnalitycsEvent(menuState);
@@ -669,6 +673,7 @@ public class Game : MonoBehaviour
             SequinsController.I.enabled = false;   
             
             SetPainterSettings.I.SendMessage("SetBaseTex", paintTexture);
+            PictureManager.Instance.drawTexture = paintTexture;
             paintView.GetComponent<UITexture>().mainTexture = paintTexture;
             Segmenting.I.ChangePattern();
         }
@@ -869,6 +874,7 @@ public class Game : MonoBehaviour
                 
                 PictureManager.Instance.ClearTexture(paintTexture1);
                 SetPainterSettings.I.SendMessage("SetBaseTex", paintTexture1);
+                PictureManager.Instance.drawTexture = paintTexture1;
                 paintView.GetComponent<UITexture>().mainTexture = paintTexture1;
                 rotate = true;
                 break;

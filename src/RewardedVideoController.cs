@@ -579,6 +579,8 @@ public class RewardedVideoController : MonoBehaviour
             else if (rewardType == TypeOfReward.Video)
             {
                 UpdateRewardLabel(videoRewardAmount);
+                // Pays once the video is watched; CloseRewardDialog removes the handler.
+                AdMob.OnRewardedVideoShown += VideoReward;
 
                 rewardDialogUI.SetActive(true);
             }
@@ -592,6 +594,7 @@ public class RewardedVideoController : MonoBehaviour
     public void CloseRewardDialog()
     {
         ClearTimeBasedItem();
+        AdMob.OnRewardedVideoShown -= VideoReward;
 
         rewardDialogUI.SetActive(false);
         rewardDialogUIFree.SetActive(false);

@@ -38,4 +38,24 @@ public class CurrencyTests
         Assert.Equal(videos + 2, AdMob.RewardedVideosShown);
         Play.NoErrors();
     }
+
+    [Fact]
+    public void VideoRewardPaysOncePerWatchedVideoOfItsOwnDialog()
+    {
+        Play.Start("Main");
+        Play.Do("click UI Root/Main/VideoReward");
+        Play.Do("click UI Root/Dialogs/RewardDialog/Yes");
+        Assert.Equal(2000, PlayerPrefs.GetInt("shopcurrency"));
+        AdMob.VideoUnavailable = true;
+        try
+        {
+            Play.Do("click UI Root/Main/VideoReward");
+            Play.Do("click UI Root/Dialogs/RewardDialog/Yes");
+        }
+        finally { AdMob.VideoUnavailable = false; }
+        Play.Do("click UI Root/Main/Bonus");
+        Play.Do("click UI Root/Dialogs/BonusDialog/Yes");
+        Assert.Equal(2000, PlayerPrefs.GetInt("shopcurrency"));
+        Play.NoErrors();
+    }
 }

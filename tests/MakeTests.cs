@@ -110,6 +110,18 @@ public class MakeTests
     }
 
     [Fact]
+    public void SavedMaskIsBackOnTheFacesAfterARestart()
+    {
+        Play.Start("Main", 1);
+        PlayerPrefs.SetInt("SequinsMask", 1);
+        Play.Start("Main", keepData: true);
+        Assert.Equal("mask1", Segmenting.I.mat2.mainTexture.name);
+        Assert.Equal("mask1b", Segmenting.I.mat1.mainTexture.name);
+        Assert.Equal("shadow1", Segmenting.I.mat4.mainTexture.name);
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void PhotoIsCapturedRetakenAndPutOnFaceZero()
     {
         Play.Start("Main");
@@ -227,6 +239,20 @@ public class MakeTests
         Stroke(360, 640, 360, 640);
         Play.Do("click " + Paint + "Clear");
         Assert.Equal(0f, Game.I.paintTexture.GetPixel(64, 64).a);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void ClearOnTheSecondFaceEmptiesOnlyTheDrawingInProgress()
+    {
+        Play.Start("Main");
+        OpenPainter();
+        Stroke(360, 640, 360, 640);
+        Play.Do("click " + Paint + "Done");
+        Stroke(360, 640, 360, 640);
+        Play.Do("click " + Paint + "Clear");
+        Assert.Equal(Color.black, Game.I.paintTexture.GetPixel(64, 64));
+        Assert.Equal(0f, Game.I.paintTexture1.GetPixel(64, 64).a);
         Play.NoErrors();
     }
 }

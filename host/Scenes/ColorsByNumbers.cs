@@ -41,7 +41,8 @@ public static partial class Scenes
                 s.shadows[k].SetActive(k == 1);
             }
         }
-        Kit.Node("Game").AddComponent<Game>();
+        // No game view here: the inspector's empty list.
+        Kit.Node("Game").AddComponent<Game>().gameObjs = new GameObject[0];
 
         var cbn = Kit.Node("ColorsByNumbers").AddComponent<ColorsByNumbers>();
         cbn.mainCam = cam;

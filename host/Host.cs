@@ -58,6 +58,9 @@ public static class Host
                 case "show": return Show(Need(rest), rest);
                 case "pref": return Pref(rest);
                 case "scene": SceneManager.LoadScene(a[1]); Engine.Step(); return "scene " + a[1];
+                case "pick": Need(rest.Substring(0, rest.Length - a[a.Length - 1].Length).Trim()).GetComponent<UnityEngine.UI.Dropdown>().value = int.Parse(a[a.Length - 1]); Engine.Step(); return "ok";
+                case "tilt": Input.acceleration = new Vector3(Num(a[1]), Num(a[2]), Num(a[3])); Engine.Step(); return "ok";
+                case "gyro": Input.gyro.attitude = Quaternion.Euler(Num(a[1]), Num(a[2]), Num(a[3])); Engine.Step(); return "ok";
                 default: return "error: unknown command " + a[0];
             }
         }
@@ -161,13 +164,19 @@ public static class Host
         return sb.ToString();
     }
 
+    static string Name(Texture t) { return t ? t.name : "none"; }
+
     static string Describe(Component c)
     {
         switch (c)
         {
             case UILabel l: return "text=\"" + l.text + "\" color=" + l.color + " alpha=" + l.alpha;
             case UI2DSprite s: return "sprite=" + (s.sprite2D ? s.sprite2D.name : "none") + " fill=" + s.fillAmount + " color=" + s.color + " alpha=" + s.alpha;
-            case UITexture t: return "texture=" + (t.mainTexture ? t.mainTexture.name : "none") + " color=" + t.color + " alpha=" + t.alpha;
+            case UITexture t: return "texture=" + (t.mainTexture ? t.mainTexture.name + " " + t.mainTexture.width + "x" + t.mainTexture.height : "none")
+                + (t.mainTexture is Texture2D p ? " painted=" + p.GetPixels().Count(x => x.a > 0f) : "") + " color=" + t.color + " alpha=" + t.alpha;
+            // A sequin face: the picture under the mask, the mask and the tint.
+            case Renderer r when r.sharedMaterial: return "picture=" + Name(r.sharedMaterial.GetTexture("_SecondTex")) + " mask=" + Name(r.sharedMaterial.mainTexture) + " tint=" + r.sharedMaterial.color;
+            case UnityEngine.UI.Dropdown d: return "options=" + string.Join(",", d.options.Select(o => o.text)) + " value=" + d.value + " (" + d.captionText + ")";
             case UISlider s: return "value=" + s.value;
             case UnityEngine.UI.Text t: return "text=\"" + t.text + "\"";
             case TextMesh m: return "text=\"" + m.text + "\"";

@@ -22,7 +22,7 @@ public class AchievementTests
         Engine.Frames(5);
         Play.Do("click UI Root/Main/AchievementsBtn");
         Assert.True(Play.Find("UI Root/Achievements").activeSelf);
-        Assert.Equal(24, Play.Find("UI Root/Achievements/Grid").transform.childCount);
+        Assert.Equal(23, Play.Find("UI Root/Achievements/Grid").transform.childCount);
         Assert.Equal("Make pictures: 0/1", Label(TA.MakeItem));
         RewardedVideoController.Instance.AddCurrency(1000);
         Achieve money = A(TA.CollectMoney);

@@ -34,7 +34,7 @@ public class LanguageTests
         Assert.Equal("hello_ru", Play.Get<AudioSource>("UI Root/Menu/Language/Voice").clip.name);
         Play.Do("click UI Root/Menu/Language/En");
         Assert.Equal("Play", Word("Play"));
-        Play.Get<UnityEngine.UI.Dropdown>("UI Root/Menu/Language/Dropdown").value = 1;
+        Play.Do("pick UI Root/Menu/Language/Dropdown 1");
         Assert.Equal("Играть", Word("Play"));
         Play.NoErrors();
     }

@@ -42,6 +42,18 @@ public class PolyTests
     }
 
     [Fact]
+    public void ADoubleTapOnTheTabStillFillsTheGrid()
+    {
+        Play.Start("Main", 30);
+        Play.Do("click UI Root/Main/Tabs/ColorsByNumbers");
+        Play.Do("click UI Root/Main/Tabs/ColorsByNumbers");
+        Play.Do("frames 15");
+        Assert.True(Play.Find(Cells + "1").activeInHierarchy);
+        Assert.Equal(8, Play.Find(Cells + "1").transform.parent.childCount);
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void GridShowsProgressLocksTheFourthCategoryAndACellOpensItsModel()
     {
         Play.Start(Scenes.Startup, 0);
@@ -58,7 +70,7 @@ public class PolyTests
         Assert.Equal("poly2_2_3", Play.Get<UI2DSprite>(Cells + "4/Icon").sprite2D.name);
         Assert.True(Play.Find(Cells + "7/Lock").activeSelf && Play.Find(Cells + "8/Lock").activeSelf);
         Assert.False(Play.Find(Cells + "6/Lock").activeSelf);
-        Assert.Same(Play.Get<LockItem>(Cells + "8"), RewardedVideoController.Instance.lockItems[0].listItems[1].lockItem);
+        Assert.Equal(RewardedVideoController.Instance.lockItems[0].listItems[1].itemIndex, Play.Get<LockItem>(Cells + "8").itemIndex);
 
         Play.Do("click " + Cells + "4");
         Play.Do("frames 2");

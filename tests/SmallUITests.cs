@@ -91,9 +91,9 @@ public class SmallUITests
         Play.Start("Main");
         Click("UI Root/Main/MenuBtn");
         Assert.Equal(30f, float.Parse(Play.Get<UnityEngine.UI.Text>("UI Root/FPS").text), 3);
-        Input.acceleration = new Vector3(0.5f, 0f, -1f);
-        Input.gyro.attitude = Quaternion.Euler(10f, 20f, 0f);
-        Engine.Frames(3);
+        Play.Do("tilt 0.5 0 -1");
+        Play.Do("gyro 10 20 0");
+        Engine.Frames(1);
         Assert.Equal(15f, Play.Find("UI Root/Menu/Language/Logo").transform.eulerAngles.x, 2);
         Assert.True(Segmenting.I.mat4.GetMatrix("_Rotation").rotation == Quaternion.Euler(20f, 40f, 0f));
 

@@ -23,7 +23,6 @@ public static partial class Scenes
         "BuyAllSequinsEasy|Easy pictures|Лёгкие картинки|1 1 1 1 1",
         "BuyAllSequinsHard|Hard pictures|Сложные картинки|1 1 1 1 1",
         "UseHint|Use hints|Используй подсказки|1 5 10 25 50",
-        "BuyColor|Buy colours|Купи цвета|1 3 5 10 20",
         "StartPaint|Paint|Раскрашивай|10 50 100 500 1000",
         "ReturnDays|Days in game|Дни в игре|2 5 10 20 30",
         "PaintInAllCategories|Paint in every category|Раскрась в каждой категории|1 2 3 5 10",

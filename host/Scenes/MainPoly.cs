@@ -1,4 +1,4 @@
-// The Main scene's poly-by-numbers grid: SelectGeneratorCBN in the colours-by-numbers view, one cell per model of each
+// The Main scene's poly-by-numbers grid: SelectGeneratorCBN filling the colours-by-numbers view, one cell per model of each
 // Category (icons from Resources "ColorsByNumbersIcons/..."), done and percent on each cell, a cell opens PolyByNumbers.
 using System.Collections.Generic;
 using UnityEngine;
@@ -46,7 +46,8 @@ public static partial class Scenes
         var resizer = ScrollGrid(Kit.Node("Grid", view, false), m.game.scroll.GetComponent<UIScrollView>(), 3, 0.3f);
         var grid = resizer.grid;
 
-        var select = view.AddComponent<SelectGeneratorCBN>();
+        // On an object that stays active, as SelectGenerator is: hiding the view would stop its spawning.
+        var select = Kit.Node("SelectGeneratorCBN").AddComponent<SelectGeneratorCBN>();
         select.lockItemPrefab = cell;
         select.gridScript = resizer;
         select.categories = cats;

@@ -59,6 +59,8 @@ public static class Host
                 case "pref": return Pref(rest);
                 case "scene": SceneManager.LoadScene(a[1]); Engine.Step(); return "scene " + a[1];
                 case "pick": Need(rest.Substring(0, rest.Length - a[a.Length - 1].Length).Trim()).GetComponent<UnityEngine.UI.Dropdown>().value = int.Parse(a[a.Length - 1]); Engine.Step(); return "ok";
+                case "set": Set(a); Engine.Step(); return "ok";
+                case "call": Call(a); Engine.Step(); return "ok";
                 case "tilt": Input.acceleration = new Vector3(Num(a[1]), Num(a[2]), Num(a[3])); Engine.Step(); return "ok";
                 case "gyro": Input.gyro.attitude = Quaternion.Euler(Num(a[1]), Num(a[2]), Num(a[3])); Engine.Step(); return "ok";
                 default: return "error: unknown command " + a[0];
@@ -72,13 +74,41 @@ public static class Host
 
     static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
+    /// <summary>The inspector's part: the component named in "PATH COMPONENT.MEMBER", `tail` words before the line's end.</summary>
+    static Component Target(string[] a, int tail, out string member)
+    {
+        string[] cm = a[a.Length - 1 - tail].Split('.');
+        member = cm[1];
+        GameObject go = Need(string.Join(" ", a, 1, a.Length - 2 - tail));
+        return go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == cm[0]) ?? throw new ArgumentException("no " + cm[0] + " on " + go.name);
+    }
+
+    /// <summary>A public field set as the inspector sets it during play: a checkbox, number, enum or text, or an asset dragged onto it.</summary>
+    static void Set(string[] a)
+    {
+        Component c = Target(a, 1, out string name);
+        FieldInfo f = c.GetType().GetField(name, BindingFlags.Public | BindingFlags.Instance) ?? throw new ArgumentException("no field " + name);
+        string v = a[a.Length - 1];
+        f.SetValue(c, typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) ? Resources.Load(v, f.FieldType) ?? throw new ArgumentException("no asset " + v)
+            : f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v) : Convert.ChangeType(v, f.FieldType, CultureInfo.InvariantCulture));
+    }
+
+    /// <summary>A [ContextMenu] item of the component, run as the inspector's menu runs it.</summary>
+    static void Call(string[] a)
+    {
+        Component c = Target(a, 0, out string name);
+        MethodInfo m = c.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+        if (m?.GetCustomAttribute<ContextMenu>() == null) throw new ArgumentException("no context menu item " + name);
+        m.Invoke(c, null);
+    }
+
     /// <summary>Finds an object, active or not, by its path from the scene root.</summary>
     public static GameObject Find(string path)
     {
-        string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
-        foreach (GameObject root in Engine.Roots)
+        string[] parts = path.Trim('/').Split(new[] { '/' }, 2), first = parts[0].Split('#');
+        var roots = Engine.Roots.Where(r => r.name == first[0]);
+        foreach (GameObject root in first.Length > 1 ? roots.Skip(int.Parse(first[1]) - 1).Take(1) : roots)
         {
-            if (root.name != parts[0]) continue;
             if (parts.Length == 1) return root;
             Transform t = Nth(root.transform, parts[1]);
             if (t != null) return t.gameObject;
@@ -175,11 +205,12 @@ public static class Host
             case UITexture t: return "texture=" + (t.mainTexture ? t.mainTexture.name + " " + t.mainTexture.width + "x" + t.mainTexture.height : "none")
                 + (t.mainTexture is Texture2D p ? " painted=" + p.GetPixels().Count(x => x.a > 0f) : "") + " color=" + t.color + " alpha=" + t.alpha;
             // A sequin face: the picture under the mask, the mask and the tint.
-            case Renderer r when r.sharedMaterial: return "picture=" + Name(r.sharedMaterial.GetTexture("_SecondTex")) + " mask=" + Name(r.sharedMaterial.mainTexture) + " tint=" + r.sharedMaterial.color;
+            case Renderer r when r.sharedMaterial && r.GetComponentInParent<Sequin>(): return "picture=" + Name(r.sharedMaterial.GetTexture("_SecondTex")) + " mask=" + Name(r.sharedMaterial.mainTexture) + " tint=" + r.sharedMaterial.color;
             case UnityEngine.UI.Dropdown d: return "options=" + string.Join(",", d.options.Select(o => o.text)) + " value=" + d.value + " (" + d.captionText + ")";
             case UISlider s: return "value=" + s.value;
             case UnityEngine.UI.Text t: return "text=\"" + t.text + "\"";
             case TextMesh m: return "text=\"" + m.text + "\"";
+            case TMPro.TMP_Text t: return "text=\"" + t.text + "\" fontSize=" + t.fontSize;
             case AudioSource a: return "clip=" + (a.clip ? a.clip.name : "none") + " playing=" + a.isPlaying + " mute=" + a.mute;
             // A ring's parts as start+length in degrees ahead of the ball: a drag to the right turns them toward it.
             case HelixBlock b: return "posInfo=" + b.posInfo + " isThrown=" + b.isThrown + " parts=" + string.Join(" ", b.parts.Select(p => Mathf.Round(Mathf.Repeat(-p.transform.eulerAngles.y - 270f, 360f))

@@ -140,14 +140,8 @@ public class SmallUITests
         b.SaveRecords(10);
         Assert.Equal((315, 315), (PlayerPrefs.GetInt("BestScore"), b.bestScore));
 
-        var font = new Font("bench") { material = Kit.Material("bench") };
-        for (int type = 0; type < 2; type++)
-        {
-            var k = Kit.Node("Bench").AddComponent<TMPro.Examples.Benchmark03>();
-            k.SpawnType = type;
-            k.TheFont = font;
-        }
-        Engine.Frames(1);
+        Play.Start("Benchmark03", 1);
+        Font font = Play.Get<TMPro.Examples.Benchmark03>("Benchmark1").TheFont;
         var pro = Object.FindObjectsOfType<TMPro.TextMeshPro>();
         var meshes = Object.FindObjectsOfType<TextMesh>();
         Assert.Equal((12, 12), (pro.Length, meshes.Length));
@@ -163,10 +157,11 @@ public class SmallUITests
         Assert.Equal(9.95f, cbn.secCam.farClipPlane, 3);
         var ec = Play.Get<EditorController>("EditorController");
         var red = new Color(0.6f, 0.1f, 0.1f);
-        ec.tex = Kit.Texture("editor");
-        for (int i = 0; i < 32; i++) ec.tex.SetPixel(i % 4, i / 4, red);
-        ec.hop = true;
-        Engine.Frames(1);
+        var tex = Kit.Texture("editor");
+        for (int i = 0; i < 32; i++) tex.SetPixel(i % 4, i / 4, red);
+        Resources.Register("editor", tex);
+        Play.Do("set EditorController EditorController.tex editor");
+        Play.Do("set EditorController EditorController.hop true");
         Sequin left = Play.Get<Sequin>("Board/Pattern/Sequin 2 0"), right = Play.Get<Sequin>("Board/Pattern/Sequin 2 7");
         Assert.Equal(new[] { new Color(0.5f, 0.5f, 0.5f), red }, cbn.colors);
         Assert.Single(cbn.pickers);
@@ -186,31 +181,26 @@ public class SmallUITests
         ec.dot = Kit.Sprite("editor_dot");
         s.lvl = new List<GameObject>();
         foreach (Transform t in s.lvlContainer.transform) s.lvl.Add(t.gameObject);
-        ec.createLvl = true;
-        Engine.Frames(1);
+        Play.Do("set Editor EditorController.createLvl true");
         foreach (GameObject l in s.lvl)
             Assert.Equal(l.transform.childCount - 1, System.Array.FindAll(l.GetComponentsInChildren<UI2DSprite>(), u => u.sprite2D == ec.dot).Length);
 
         ec.objects = new[] { s.lvl[0] };
-        ec.disabledChild = true;
-        Engine.Frames(1);
+        Play.Do("set Editor EditorController.disabledChild true");
         foreach (Transform t in s.lvl[0].transform) Assert.Equal(t.childCount > 0, t.GetComponent<UI2DSprite>().enabled);
         var w = Kit.Sprite2D(Kit.Add<UIWidget>(null, "Parent").gameObject, "W");
         w.width = 50;
         w.transform.localPosition = new Vector3(-25f, 10f, 0f);
         ec.objects = new[] { w.gameObject };
-        ec.setAnchor = true;
-        Engine.Frames(1);
+        Play.Do("set Editor EditorController.setAnchor true");
         Assert.Equal(new[] { 0f, 0.1f, 0.5f, 1.1f }, new[] { w.leftAnchor.relative, w.bottomAnchor.relative, w.rightAnchor.relative, w.topAnchor.relative });
 
         GameObject last = s.lvl[1];
-        ec.spriteCounter = 5;
-        ec.deleteLast = true;
-        Engine.Frames(1);
+        Play.Do("set Editor EditorController.spriteCounter 5");
+        Play.Do("set Editor EditorController.deleteLast true");
         Assert.True(last == null && s.lvl.Count == 1);
         Assert.Equal((0, 3), (ec.createdCounter, ec.spriteCounter));
-        ec.reset = true;
-        Engine.Frames(1);
+        Play.Do("set Editor EditorController.reset true");
         Assert.Empty(s.lvl);
         Assert.Equal((0, -1), (ec.createdCounter, ec.spriteCounter));
         Assert.False(ec.createLvl || ec.setAnchor || ec.reset);
@@ -234,15 +224,16 @@ public class SmallUITests
         Assert.Same(ios, rvc.lockItems);
         Assert.Equal((2, 2f), (ios[0].listItems[1].itemIndex, ios[0].listItems[1].multiplier));
 
-        var all = (ch.rvc = Play.Get<RewardedVideoController>("RVC")).lockItems;
-        ch.SendMessage("GetItemsFromRVC");
+        var all = Play.Get<RewardedVideoController>("RVC").lockItems;
+        ch = Play.Get<RVC_DataChangerIOS>("RVC");
+        Play.Do("call RVC RVC_DataChangerIOS.GetItemsFromRVC");
         Assert.Same(all, ch.lockItemsIOS);
         var own = ch.lockItemsIOS = new List<ListOfList> { new ListOfList() };
-        ch.SendMessage("UpdateItemsFromRVC");
+        Play.Do("call RVC RVC_DataChangerIOS.UpdateItemsFromRVC");
         Assert.DoesNotContain(own[0], all);
         while (own.Count < all.Count) own.Add(new ListOfList());
         ch.catIndexesNotChange.Add(0);
-        ch.SendMessage("UpdateItemsFromRVC");
+        Play.Do("call RVC RVC_DataChangerIOS.UpdateItemsFromRVC");
         Assert.Equal(all.GetRange(1, 7), own.GetRange(1, 7));
         Assert.NotSame(all[0], own[0]);
     }

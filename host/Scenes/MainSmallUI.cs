@@ -1,7 +1,8 @@
 // The Main scene's small pieces: the screen fader, the Play button's pop that closes the menu, the wheel button's pulse,
 // the mini-games tab (its Tab sprite and a glow that blinks until it is first used), the colours-by-numbers tab's "new"
 // banner, the rate button, the photo switch icon, the interstitial on leaving a picture, the frame-rate label, the logo's
-// tilt and the gyro on the sequins' materials. Also ColorsByNumbers' number camera and its palette editor helper.
+// tilt, the gyro on the sequins' materials and the iOS lock lists' editor helper. Also ColorsByNumbers' number camera and
+// its palette editor helper, and the Benchmark03 scene.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -56,6 +57,8 @@ public static partial class Scenes
         fps.AddComponent<FpsCounter>().lable = fps.AddComponent<UnityEngine.UI.Text>();
         m.menu.transform.Find("Language/Logo").gameObject.AddComponent<Acceleration>();
         m.sc.transform.parent.gameObject.AddComponent<SetRotation>();
+        // The iOS lock lists' editor helper, its context items run by `call`; forceApply stays off outside an iOS build.
+        m.rvc.gameObject.AddComponent<RVC_DataChangerIOS>().rvc = m.rvc;
     }
 
     /// <summary>ColorsByNumbers: the numbers' camera stops just short of the board; the editor helper's picture and materials.</summary>
@@ -69,5 +72,17 @@ public static partial class Scenes
         ec.tex = Resources.Load(picture) as Texture2D;
         ec.materials = cbn.materials;
         ec.color = Color.white;
+    }
+
+    /// <summary>TextMesh Pro's example: one Benchmark03 of each spawn type, a placeholder font for the TextMesh labels.</summary>
+    static void BuildBenchmark03()
+    {
+        var font = new Font("bench") { material = Kit.Material("bench") };
+        for (int type = 0; type < 2; type++)
+        {
+            var b = Kit.Node("Benchmark" + type).AddComponent<TMPro.Examples.Benchmark03>();
+            b.SpawnType = type;
+            b.TheFont = font;
+        }
     }
 }

@@ -18,7 +18,7 @@ public static partial class Scenes
         LayerMask.DefineLayer(8, "2DUI");
         LayerMask.DefineLayer(9, "3DPhoto");
         Engine.RegisterScene(Startup, BuildStartup);
-        foreach (string scene in new[] { "Main", "Quiz", "Symmetry", "Couple", "Helix", "ColorsByNumbers", "PolyByNumbers" })
+        foreach (string scene in new[] { "Main", "Quiz", "Symmetry", "Couple", "Helix", "ColorsByNumbers", "PolyByNumbers", "Benchmark03" })
         {
             var build = typeof(Scenes).GetMethod("Build" + scene, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
             if (build != null) Engine.RegisterScene(scene, (System.Action)System.Delegate.CreateDelegate(typeof(System.Action), build));

@@ -58,7 +58,7 @@ public static class Host
                 case "show": return Show(Need(rest), rest);
                 case "pref": return Pref(rest);
                 case "scene": SceneManager.LoadScene(a[1]); Engine.Step(); return "scene " + a[1];
-                case "pick": Need(rest.Substring(0, rest.Length - a[a.Length - 1].Length).Trim()).GetComponent<UnityEngine.UI.Dropdown>().value = int.Parse(a[a.Length - 1]); Engine.Step(); return "ok";
+                case "pick": Need(a, 1).GetComponent<UnityEngine.UI.Dropdown>().value = int.Parse(a[a.Length - 1]); Engine.Step(); return "ok";
                 case "set": Set(a); Engine.Step(); return "ok";
                 case "call": Call(a); Engine.Step(); return "ok";
                 case "tilt": Input.acceleration = new Vector3(Num(a[1]), Num(a[2]), Num(a[3])); Engine.Step(); return "ok";
@@ -79,7 +79,7 @@ public static class Host
     {
         string[] cm = a[a.Length - 1 - tail].Split('.');
         member = cm[1];
-        GameObject go = Need(string.Join(" ", a, 1, a.Length - 2 - tail));
+        GameObject go = Need(a, tail + 1);
         return go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == cm[0]) ?? throw new ArgumentException("no " + cm[0] + " on " + go.name);
     }
 
@@ -133,6 +133,9 @@ public static class Host
         if (go == null) throw new ArgumentException("no object " + path);
         return go;
     }
+
+    /// <summary>The object named by a command's words from the second on, leaving `tail` words at the end.</summary>
+    static GameObject Need(string[] a, int tail) { return Need(string.Join(" ", a, 1, a.Length - 1 - tail)); }
 
     /// <summary>A finger on the touch screen: it reaches Input and the full-screen pointer handlers, then a frame runs.</summary>
     public static void Touch(TouchPhase phase, int finger, Vector2 pos)

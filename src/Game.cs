@@ -200,9 +200,10 @@ public class Game : MonoBehaviour
     private void Start()
     {
         // Puts the mask saved by Item.SetMask back on the faces.
+        int savedMask = PlayerPrefs.GetInt("SequinsMask", -1);
         foreach (GameObject go in gameObjs)
             foreach (Item it in go.GetComponentsInChildren<Item>(true))
-                if (it.mask && it.indexColor == PlayerPrefs.GetInt("SequinsMask", -1)) it.SetMask();
+                if (it.mask && it.indexColor == savedMask) it.SetMask();
         if (menuState== MenuState.ColorsByNumbers)
         {
             MakeAnalitycsEvent(menuState);

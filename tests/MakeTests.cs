@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -97,27 +98,17 @@ public class MakeTests
     }
 
     [Fact]
-    public void MaskIsSavedAndPutOnTheFaces()
+    public void MaskIsSavedPutOnTheFacesAndBackAfterARestart()
     {
+        void Faces() => Assert.Equal(new[] { "mask2", "mask2b", "shadow2", "shadow2" },
+            new[] { Segmenting.I.mat2, Segmenting.I.mat1, Segmenting.I.mat3, Segmenting.I.mat4 }.Select(m => m.mainTexture.name));
         Play.Start("Main");
         Save("Color1", "Color2");
         Play.Do("click UI Root/GameView/Masks/Mask2");
         Assert.Equal(2, PlayerPrefs.GetInt("SequinsMask"));
-        Assert.Equal("mask2", Segmenting.I.mat2.mainTexture.name);
-        Assert.Equal("mask2b", Segmenting.I.mat1.mainTexture.name);
-        Assert.Equal("shadow2", Segmenting.I.mat3.mainTexture.name);
-        Play.NoErrors();
-    }
-
-    [Fact]
-    public void SavedMaskIsBackOnTheFacesAfterARestart()
-    {
-        Play.Start("Main", 1);
-        PlayerPrefs.SetInt("SequinsMask", 1);
+        Faces();
         Play.Start("Main", keepData: true);
-        Assert.Equal("mask1", Segmenting.I.mat2.mainTexture.name);
-        Assert.Equal("mask1b", Segmenting.I.mat1.mainTexture.name);
-        Assert.Equal("shadow1", Segmenting.I.mat4.mainTexture.name);
+        Faces();
         Play.NoErrors();
     }
 

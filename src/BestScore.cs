@@ -82,7 +82,7 @@ public class BestScore : MonoBehaviour
 
 	/// <summary>
 	/// BestTime keeps the lowest time, with 0 treated as empty. Score keeps the highest. TotalScore
-	/// adds every result to a running sum. Only TotalScore updates the bestScore field here.
+	/// adds every result to a running sum. Each kind keeps the bestScore field equal to the saved value.
 	/// </summary>
 	public void SaveRecords(int currentScore)
 	{
@@ -93,6 +93,7 @@ public class BestScore : MonoBehaviour
 			{
 				PlayerPrefs.SetInt("BestScore", currentScore);
 				saveBestScore = currentScore;
+				bestScore = currentScore;
 			}
 		}
 		else if (scoreType == ScoreType.Score)
@@ -101,6 +102,7 @@ public class BestScore : MonoBehaviour
 			{
 				PlayerPrefs.SetInt("BestScore", currentScore);
 				saveBestScore = currentScore;
+				bestScore = currentScore;
 			}
 		}
 		else if (scoreType == ScoreType.TotalScore)

@@ -31,6 +31,7 @@ public class CustomVideoCountLI : LockItem
     {
         RewardedVideoController.OnClearLockItem -= ClearAdmobEvent;
         AdMob.OnRewardedVideoNotShown -= ClearAdmobEvent;
+        ClearAdmobEvent();
         RVC.CloseLockUI(typeLock);
     }
 

@@ -145,7 +145,7 @@ public class RewardedVideoController : MonoBehaviour
         if (OnRewardedVideoControllerLoad != null)
             OnRewardedVideoControllerLoad();
     }
-    void OnDisable()
+    void OnDestroy()
     {
         AdMob.OnRewardedVideoShown_RVC -= PlaySuccess;
         AdMob.OnRewardedVideoShown_RVC -= CloseRewardDialog;
@@ -180,8 +180,8 @@ public class RewardedVideoController : MonoBehaviour
         {
             if (!AdMob.Instance.useRewardBasedVideo)
             {
-                // The rest of Awake still runs after this, and OnDisable removes the AdMob
-                // subscriptions.
+                // The rest of Awake still runs after this; the AdMob subscriptions stay until
+                // OnDestroy removes them.
                 gameObject.SetActive(false);
             }
         }

@@ -122,9 +122,11 @@ public class Roulette : MonoBehaviour
             isToGive = false;
             //Выдать приз
             GivePrize();
-            // The tween is turned off after isToGive is cleared, so Update will not pay again.
+            // The tween is turned off after isToGive is cleared, so Update will not pay again. The
+            // wheel is first set at the prize it pays.
+            GetComponent<TweenRotation>().Sample(1f, true);
             GetComponent<TweenRotation>().enabled = false;
-            theButton.enabled = true;
+            theButton.enabled = coins > 0;
             SoundPlayer.Instance.StopOneShotSound(rollSound.name);
             OnRouletteStopped?.Invoke();
         }

@@ -7,7 +7,7 @@ public class LanguageTests
 {
     static string Word(string key) { return LocalizationManager.Instance.GetLocalizedString(key); }
 
-    static void StartIn(SystemLanguage system, LanguageChangeType type, string saved = null)
+    static void StartIn(SystemLanguage system, LanguageChangeType type, string saved = null, System.Action beforeStart = null)
     {
         Play.Start("Main", 0);
         if (saved != null) PlayerPrefs.SetString("UserLanguage", saved);
@@ -15,6 +15,7 @@ public class LanguageTests
         Host.Setup(Play.Data, Play.Data, 1, system);
         UnityEngine.SceneManagement.SceneManager.LoadScene("Main");
         LocalizationManager.Instance.lngChangeType = type;
+        beforeStart?.Invoke();
         Engine.Frames(5);
     }
 
@@ -68,5 +69,19 @@ public class LanguageTests
         Assert.Equal("{EmptyString}", Word("Rate"));
         var rate = (LocalizedText)System.Array.Find(LocalizationManager.Instance.localeTextAssets, a => a.name == "Rate");
         Assert.Equal("Rate us", rate.Value);
+    }
+
+    [Fact]
+    public void CodeExamplesBuildTheirTextsOnALocaleChangeDuringTheManagersStart()
+    {
+        // The saved Russian changes the locale in the manager's Start, before a later object's Start;
+        // its assets have no Russian item, so both texts are the placeholder.
+        StartIn(SystemLanguage.English, LanguageChangeType.Manual, "Russian", () =>
+        {
+            var rate = System.Array.Find(LocalizationManager.Instance.localeTextAssets, a => a.name == "Rate");
+            var late = Kit.Node("LateExamples").AddComponent<CodeExamples>();
+            late.textAsset1With1Param = late.textAsset2NoParams = rate;
+        });
+        Play.NoErrors();
     }
 }

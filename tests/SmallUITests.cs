@@ -123,6 +123,7 @@ public class SmallUITests
         var b = Best(ScoreType.BestTime);
         Assert.Equal("--:--", b.bestScoreLabel.text);
         b.SaveRecords(125);
+        b.SaveRecords(130);
         b = Best(ScoreType.BestTime);
         Assert.Equal("02:05", b.bestScoreLabel.text);
         b.SaveRecords(200);
@@ -133,6 +134,7 @@ public class SmallUITests
         b.SaveRecords(50);
         Assert.Equal(100, PlayerPrefs.GetInt("BestScore"));
         b.SaveRecords(300);
+        b.SaveRecords(200);
         b.UpdateCurrentScore(7, 9);
         Assert.Equal("SCORE: 9", b.endGameScoreLabel.text);
         b = Best(ScoreType.TotalScore);

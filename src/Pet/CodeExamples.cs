@@ -22,7 +22,7 @@ namespace Pet {
             LocalizationManager.OnLocaleChange -= ExampleHowTo2;
         }
 
-        private void Start() {
+        private void Awake() {
             strBuilder = new System.Text.StringBuilder();
         }
 
@@ -34,7 +34,10 @@ namespace Pet {
             //Входной параметр
             float somefloatNum = 0.5f;
             //Сформировать строку локализацойного ключа ("Time - {0:F1} hour.") с одним входным параметром {0}
-            strBuilder.AppendFormat(LocalizationManager.Instance.GetLocalizedString(textAsset1With1Param.name), somefloatNum);
+            string format = LocalizationManager.Instance.GetLocalizedString(textAsset1With1Param.name);
+            // An asset with no item for the language gives the "{EmptyString}" placeholder, which is no format.
+            if (format == "{EmptyString}") strBuilder.Append(format);
+            else strBuilder.AppendFormat(format, somefloatNum);
             Debug.Log(strBuilder.ToString());
         }
 
@@ -45,7 +48,7 @@ namespace Pet {
             strBuilder.Length = 0;
             curLocalization = LocalizationManager.Instance.GetCurrentLocalization();
             //Сформировать строку локализацойного ключа без параметров
-            strBuilder.AppendFormat(curLocalization.dictionary[textAsset2NoParams.name]);
+            strBuilder.Append(curLocalization.dictionary[textAsset2NoParams.name]);
             Debug.Log(strBuilder.ToString());
         }
     }

@@ -31,6 +31,7 @@ namespace Pet
 			else
 			{
 				rewardValueLabel.text = rewardValue;
+				rewardValueLabel.gameObject.SetActive(true);
 			}
 			if (icon.Count > 0 && isActive)
 			{

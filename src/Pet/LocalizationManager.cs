@@ -27,6 +27,10 @@ namespace Pet {
             BuildLocalizationDictionary(userLanguage);
         }
 
+        private void OnDestroy() {
+            Localization.Instance.LocaleChanged -= LocaleChanged;
+        }
+
         private void LocaleChanged(object sender, LocaleChangedEventArgs e) {
             BuildLocalizationDictionary(e.CurrentLanguage);
             OnLocaleChange?.Invoke();

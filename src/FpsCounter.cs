@@ -22,10 +22,13 @@ public class FpsCounter : MonoBehaviour
     void Update()
     {
         timeleft -= Time.deltaTime;
-        // Time.timeScale divided by the frame time adds up per-frame rates, so when the game is
-        // paused the result is 0.
-        accum += (Time.timeScale / Time.deltaTime);
-        ++frames;
+        // Time.timeScale divided by the frame time adds up per-frame rates; a paused frame, whose
+        // frame time is 0, is left out.
+        if (Time.deltaTime > 0)
+        {
+            accum += (Time.timeScale / Time.deltaTime);
+            ++frames;
+        }
 
         // Showing and then resetting once per interval smooths out the frame-to-frame noise.
         if (timeleft <= 0.0)

@@ -804,12 +804,13 @@ public class Game : MonoBehaviour
         // ReadPixels must run after the frame has rendered, so the coroutine waits for the end of
         // the frame first.
         yield return new WaitForEndOfFrame();
-        string path = Application.persistentDataPath + "/" + presetName + (presetCounter + 1) + ".png";
+        string path = Application.persistentDataPath + "/" + presetName + presetCounter + ".png";
         var screenImage = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         screenImage.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
         screenImage.Apply();
         byte[] imageBytes = screenImage.EncodeToJPG(100);
         System.IO.File.WriteAllBytes(path, imageBytes);        
+        Destroy(screenImage);
         created = true;
     }
 
@@ -824,7 +825,10 @@ public class Game : MonoBehaviour
         photo.Apply();
         photoTexture.GetComponent<UITexture>().mainTexture = photo;
         photoTexture.SetActive(true);
-        photocamTexture.SetActive(false);
+        if (photocamTexture != null)
+        {
+            photocamTexture.SetActive(false);
+        }
         foreach (GameObject go in photoMenuObjs)
         {
             go.SetActive(true);

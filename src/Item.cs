@@ -160,9 +160,9 @@ public class Item : MonoBehaviour
                 tex = Resources.Load("default") as Texture2D;
             }
 
-			// The preview takes colours from colors2 and shows index 7 as white. SetMakedTextures
-			// uses colors and treats -1 as grey.
-			Color c = indexCol == 7 ? Color.white : Game.I.colors2 [indexCol]; 
+			// The preview takes colours from colors2, shows index 7 as white and, as SetMakedTextures
+			// does, -1 as grey.
+			Color c = indexCol == 7 ? Color.white : indexCol == -1 ? Game.I.grey : Game.I.colors2 [indexCol]; 
 
 			if (i == 0)
 				{

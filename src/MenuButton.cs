@@ -18,6 +18,7 @@ public class MenuButton : MonoBehaviour
     IEnumerator ShowLoadingScreenDelay()
     {
         yield return new WaitForSeconds(0.5f);
-        SceneController.Instance.ShowLoadingScreen();
+        if (SceneController.Instance)
+            SceneController.Instance.ShowLoadingScreen();
     }
 }

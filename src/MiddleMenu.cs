@@ -17,6 +17,11 @@ public class MiddleMenu : MonoBehaviour
         MiddleMenuButton.onPress += TurnOff;
     }
 
+    void OnDestroy()
+    {
+        MiddleMenuButton.onPress -= TurnOff;
+    }
+
     public void TurnOff()
     {
         foreach (UI2DSprite t in buttons)

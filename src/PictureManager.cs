@@ -107,6 +107,8 @@ public class PictureManager : MonoBehaviour
         ClearMainTexture();
         // Each set opens at its first picture.
         currentPicture = 0;
+        prevButton.SetActive(false);
+        nextButton.SetActive(true);
         // Index 0 to 6 maps to pictureSet1 to pictureSet7. Any other index throws
         // KeyNotFoundException.
         currentPictureSet = results[index];

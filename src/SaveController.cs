@@ -104,7 +104,7 @@ public class SaveController : MonoBehaviour
     public void Chit()
     {
         if (isTest)
-        { PlayerPrefs.SetInt("PolyByNumbersPriz" + category + "" + indexModel, 1); }
+        { PlayerPrefs.SetInt("PolyByNumbersPrize" + category + "" + indexModel, 1); }
     }
     #endregion
 
@@ -113,8 +113,8 @@ public class SaveController : MonoBehaviour
     {
         if (!isTest)
         {
-            // Finished state is only written to PlayerPrefs here. The file is saved only while
-            // unfinished, so a finished file keeps the last unfinished snapshot with isFinished 0.
+            // Finished state is written to PlayerPrefs here. The file is saved here while unfinished,
+            // and by Ready once finished, so it keeps isFinished 1.
             if (countComplete == itemParts.Count)
             {
                 isFinished=1;

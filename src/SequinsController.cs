@@ -118,7 +118,9 @@ public class SequinsController : MonoBehaviour, UnityEngine.EventSystems.IDragHa
             } 
 
             PointerEventData data2 = data;
-            // Matches by the PointerEventData reference, so one finger is tracked per pointer.
+            // Matches by the PointerEventData reference, so one finger is tracked per pointer; an
+            // untracked pointer moves nothing.
+            currFinger = null;
             foreach (Finger f in fingers)
             {
                 if (f.data == data2)
@@ -126,6 +128,10 @@ public class SequinsController : MonoBehaviour, UnityEngine.EventSystems.IDragHa
                     currFinger = f;
                     break;
                 }
+            }
+            if (currFinger == null)
+            {
+                return;
             }
                
             RectTransformUtility.ScreenPointToWorldPointInRectangle(main, currFinger.data.position, cam, out mainPos);                          

@@ -16,7 +16,7 @@ public class SoundPlayer : MonoBehaviour
     
     public bool dntDestroyOnLoad;
     
-    public bool manualOneShotsClear = true;
+    public bool manualOneShotsClear = false;
     
     public AudioSource oneShotSoundsSource;
     public AudioSource loopSoundSource;
@@ -113,8 +113,8 @@ public class SoundPlayer : MonoBehaviour
         source.volume = volume;
         source.PlayOneShot(clip);
 
-        // With manualOneShotsClear the objects stay until StopOneShotSound; otherwise they are
-        // destroyed once the clip ends.
+        // With manualOneShotsClear the objects stay until StopOneShotSound or StopAllOneshots;
+        // otherwise they are destroyed once the clip ends.
         if(!manualOneShotsClear)
             Destroy(obj, clip.length);
     }
@@ -128,7 +128,10 @@ public class SoundPlayer : MonoBehaviour
     
     public void StopAllOneshots()
     {
-        // Clears the bookkeeping only; the GameObjects are not destroyed here.
+        foreach (GameObject obj in oneshotObjectsList.Values)
+        {
+            Destroy(obj);
+        }
         oneshotObjectsList.Clear();
     }
     

@@ -61,6 +61,11 @@ public class MainTests
         Assert.False(Play.Find("UI Root/Main").activeSelf);
         Play.Do("click UI Root/Menu/Play");
         Assert.True(Play.Find("UI Root/Main").activeSelf);
+        UI2DSprite old = Play.Get<UI2DSprite>("UI Root/Main/MiddleMenu/Animals");
+        Play.Do("scene Main");
+        Play.Do("frames 30");
+        Play.Do("click UI Root/Main/MiddleMenu/Hard");
+        Assert.Equal(1f, old.alpha);
         Play.NoErrors();
     }
 
@@ -87,11 +92,17 @@ public class MainTests
         Assert.True(Play.Get<AudioSource>("Sound/Loop").isPlaying);
         Play.Do("drag 360 500");
         Play.Do("drag 360 700");
+        Assert.True(Play.Find("Sound").transform.childCount > 2);
         Play.Do("up 360 700");
         Assert.False(Play.Get<AudioSource>("Sound/Loop").isPlaying);
         Assert.Equal(0, Face(9, 6));
         Assert.Equal(1, Face(9, 0));
+        Play.Do("frames 10");
+        Assert.Equal(2, Play.Find("Sound").transform.childCount);
+        Play.Do("set Sound SoundPlayer.manualOneShotsClear true");
+        Play.Do("set Board/Panel SequinsController.useLoopSound false");
         Swipe(700, 300);
+        Assert.Equal(2, Play.Find("Sound").transform.childCount);
         Assert.Equal(1, Face(9, 6));
         Play.NoErrors();
     }
@@ -101,6 +112,12 @@ public class MainTests
     {
         Play.Start("Main", 60);
         Play.Do("click UI Root/Main/Scroll/Grid/LockItemRegular1");
+        Play.Do("down 100 300 0");
+        Play.Do("down 300 300 1");
+        Play.Do("down 500 300 2");
+        Play.Do("drag 500 800 2");
+        Assert.Equal(2, SequinsController.I.fingers.Count);
+        for (int f = 0; f < 3; f++) Play.Do("up 100 300 " + f);
         Swipe(300, 800);
         SequinsController.I.canDown = false;
         Swipe(800, 300);
@@ -109,11 +126,6 @@ public class MainTests
         SequinsController.I.canRotate = false;
         Swipe(800, 300);
         Assert.Equal(0, Face(9, 6));
-
-        Play.Do("down 100 300 0");
-        Play.Do("down 300 300 1");
-        Play.Do("down 500 300 2");
-        Assert.Equal(2, SequinsController.I.fingers.Count);
         Play.NoErrors();
     }
 

@@ -28,7 +28,7 @@ public class MakeTests
         Save("Tex2", "Color3");
         Assert.Equal("2,-1,7,3", PlayerPrefs.GetString("preset0"));
         Assert.Equal(0, PlayerPrefs.GetInt("PresetCounter"));
-        Assert.True(File.Exists(Path.Combine(Play.Data, "preset1.png")));
+        Assert.True(File.Exists(Path.Combine(Play.Data, "preset0.png")));
         Assert.True(Play.Find("UI Root/GameView").activeSelf);
         Assert.False(Play.Find("UI Root/Make").activeSelf);
 
@@ -72,12 +72,13 @@ public class MakeTests
     public void DeletingAPresetAsksThenShiftsLaterKeysAndPays()
     {
         Play.Start("Main", 1);
-        for (int i = 0; i < 3; i++) PlayerPrefs.SetString("preset" + i, "-1,-1," + i + "," + i);
+        for (int i = 0; i < 3; i++) PlayerPrefs.SetString("preset" + i, "-1,-1," + (i - 1) + "," + i);
         PlayerPrefs.SetInt("PresetCounter", 2);
         PlayerPrefs.Save();
         Play.Start("Main", keepData: true);
         Play.Do("click " + Tab);
         Engine.Frames(30);
+        Assert.Equal(Game.I.grey, Cells().GetChild(0).GetComponent<Item>().side1.color);
         GameObject delete = Cells().GetChild(1).Find("Delete").gameObject, dialog = Play.Find("UI Root/Dialogs/CellDialog");
         Click(delete);
         Assert.True(dialog.activeSelf);
@@ -87,13 +88,13 @@ public class MakeTests
         Click(delete);
         Play.Do("click UI Root/Dialogs/CellDialog/Yes");
         Assert.False(dialog.activeSelf);
-        Assert.Equal("-1,-1,0,0", PlayerPrefs.GetString("preset0"));
-        Assert.Equal("-1,-1,2,2", PlayerPrefs.GetString("preset1"));
+        Assert.Equal("-1,-1,-1,0", PlayerPrefs.GetString("preset0"));
+        Assert.Equal("-1,-1,1,2", PlayerPrefs.GetString("preset1"));
         Assert.Equal(1, PlayerPrefs.GetInt("PresetCounter"));
         Assert.Equal(100, PlayerPrefs.GetInt("shopcurrency"));
         Assert.Equal(2, Cells().childCount);
         Click(Cells().GetChild(1).gameObject);
-        Assert.Equal(Game.I.colors[2], Segmenting.I.mat1.color);
+        Assert.Equal(Game.I.colors[1], Segmenting.I.mat1.color);
         Play.NoErrors();
     }
 
@@ -133,6 +134,14 @@ public class MakeTests
         Assert.Same(photo, Face(0));
         Assert.True(Play.Find("UI Root/GameView").activeSelf);
         Assert.False(Play.Find("UI Root/Photo/Done").activeSelf);
+        Game.I.photocamTexture = null;
+        Play.Do("click UI Root/GameView/Back");
+        Play.Do("click " + Grid + "Photo");
+        Play.Do("click UI Root/Photo/Capture");
+        first = Play.Get<UITexture>("UI Root/Photo/View").mainTexture;
+        Play.Do("click UI Root/Photo/Switch");
+        Play.Do("click UI Root/Photo/Capture");
+        Assert.NotSame(first, Play.Get<UITexture>("UI Root/Photo/View").mainTexture);
         Play.NoErrors();
     }
 
@@ -223,9 +232,14 @@ public class MakeTests
         Assert.Equal("set2_2", picture.mainTexture.name);
         Assert.False(Play.Find(Paint + "Pictures/Next").activeSelf);
         Assert.True(Play.Find(Paint + "Pictures/Save").activeSelf);
+        Play.Do("click " + Paint + "Pictures/Set3");
+        Assert.True(Play.Find(Paint + "Pictures/Next").activeSelf);
+        Assert.False(Play.Find(Paint + "Pictures/Prev").activeSelf);
+        Play.Do("click " + Paint + "Pictures/Next");
+        Play.Do("click " + Paint + "Pictures/Next");
         Play.Do("click " + Paint + "Pictures/Prev");
         Play.Do("click " + Paint + "Pictures/Prev");
-        Assert.Equal("set2_0", picture.mainTexture.name);
+        Assert.Equal("set3_0", picture.mainTexture.name);
         Assert.False(Play.Find(Paint + "Pictures/Prev").activeSelf);
         Stroke(360, 640, 360, 640);
         Play.Do("click " + Paint + "Clear");

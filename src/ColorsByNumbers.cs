@@ -477,11 +477,14 @@ public class ColorsByNumbers : MonoBehaviour
                             // Count update.
                             countNumbers[Convert.ToInt32(current.number.GetComponent<TextMesh>().text) - 1]--;
                             
-                            // Save.
-                            Serialization.SaveToBinnary(saveFilePath + saveFilePrefix + category + "_" + index, successSequins);
-                            // Progress is stored as a whole percent. For example, 37 of 200
-                            // sequins gives 37 / 2 = 18.
-                            PlayerPrefs.SetInt("ColorsByNumbersProcent" + category + index, (int)(counterSuccess / (successSequins.Length * 0.01f)));
+                            // Save, unless StopSave was called.
+                            if (canSave)
+                            {
+                                Serialization.SaveToBinnary(saveFilePath + saveFilePrefix + category + "_" + index, successSequins);
+                                // Progress is stored as a whole percent. For example, 37 of 200
+                                // sequins gives 37 / 2 = 18.
+                                PlayerPrefs.SetInt("ColorsByNumbersProcent" + category + index, (int)(counterSuccess / (successSequins.Length * 0.01f)));
+                            }
                         }
                     }
                 }
@@ -631,9 +634,12 @@ public class ColorsByNumbers : MonoBehaviour
                             // Update count.
                             countNumbers[Convert.ToInt32(current.number.GetComponent<TextMesh>().text) - 1]--;
                             
-                            // Save.
-                            Serialization.SaveToBinnary(saveFilePath + saveFilePrefix + category + "_" + index, successSequins);
-                            PlayerPrefs.SetInt("ColorsByNumbersProcent" + category + index, (int)(counterSuccess / (successSequins.Length * 0.01f)));
+                            // Save, unless StopSave was called.
+                            if (canSave)
+                            {
+                                Serialization.SaveToBinnary(saveFilePath + saveFilePrefix + category + "_" + index, successSequins);
+                                PlayerPrefs.SetInt("ColorsByNumbersProcent" + category + index, (int)(counterSuccess / (successSequins.Length * 0.01f)));
+                            }
                         }
                     }
                     else

@@ -47,11 +47,14 @@ public class MenuCategory
     public GameObject[] categoryObjects;
 
     /// <summary>
-    /// The base class does nothing. The subclasses toggle their objects.
+    /// Toggles the category's objects; the list's entries are of this base class.
     /// </summary>
     public virtual void Show(bool flag)
     {
-
+        foreach (var gameobj in categoryObjects)
+        {
+            gameobj.SetActive(flag);
+        }
     }
 }
 

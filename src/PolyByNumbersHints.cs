@@ -199,6 +199,12 @@ public class PolyByNumbersHints : MonoBehaviour
 	{
 	}
 
+	private void OnDestroy()
+	{
+		// A handler left on by an unwatched video goes with the scene.
+		AdMob.OnRewardedVideoShown -= GiveHints;
+	}
+
 	public void OpenAdDialog()
 	{
 		HintForAdDialog.SetActive(true);
@@ -215,7 +221,9 @@ public class PolyByNumbersHints : MonoBehaviour
 	public void AdDialogYes()
 	{
 		CloseAdDialog();
-		// The handler removes itself when called, so each accepted offer rewards once.
+		// The handler removes itself when called, and an offer whose video was not watched left it
+		// on, so it is taken off first: each accepted offer rewards once.
+		AdMob.OnRewardedVideoShown -= GiveHints;
 		AdMob.OnRewardedVideoShown += GiveHints;
 		RewardedVideoController.Instance.ShowVideoBanner();
 	}
@@ -224,7 +232,7 @@ public class PolyByNumbersHints : MonoBehaviour
 	{
 		AdMob.OnRewardedVideoShown -= GiveHints;
 		// Clamps at the cap, e.g. 98 + 2 becomes 99, and then stops offering ads.
-		if (hintCount + 2 > maxHints)
+		if (hintCount + 2 >= maxHints)
 		{
 			hintCount = maxHints;
 			canShowHintForAd = false;

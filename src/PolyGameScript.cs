@@ -82,8 +82,7 @@ public class PolyGameScript : MonoBehaviour
 
         currentLevel = (GameObject)Instantiate(prefabCurrentLevel, parent.transform.position, Quaternion.identity);
         currentLevel.transform.parent = parent.transform;
-        currentLevel.transform.rotation = new Quaternion(currentLevel.transform.rotation.x, 180, currentLevel.transform.rotation.z,
-            currentLevel.transform.rotation.w);
+        currentLevel.transform.rotation = Quaternion.Euler(currentLevel.transform.eulerAngles.x, 180, currentLevel.transform.eulerAngles.z);
 
         // UIButtonsGenerator.Instance must already be assigned when this runs from Awake.
         UIButtonsGenerator.Instance.level = currentLevel.GetComponent<PolyPaint.Level>();

@@ -634,7 +634,9 @@ public class Quiz : MonoBehaviour
 
     public void GiveYes()
     {
-        // Unsubscribed in GiveAttemps, so the handler fires once per watched video.
+        // Unsubscribed in GiveAttemps, and first here in case a video not watched left it on, so
+        // the handler fires once per watched video.
+        AdMob.OnRewardedVideoShown -= GiveAttemps;
         AdMob.OnRewardedVideoShown += GiveAttemps;
         RewardedVideoController.Instance.ShowVideoBanner();
     }

@@ -100,6 +100,7 @@ public class Symmetry : MonoBehaviour {
             // Marking the hint as used blocks hints during training.
             HintWasUsed = true;
             currentLevel = 1;
+            lvlIndexes.Remove(currentLevel);
             trainingLevel = LoadLevelByIndex(0);
         }
 
@@ -148,7 +149,7 @@ public class Symmetry : MonoBehaviour {
             for (int j = 0; j < sController.objs.Count; j++)
             {
                 // A sequin within 0.3 world units of any point must be flipped.
-                if(Vector3.Distance(sController.objs[j].transform.position, pos) < 0.3f)
+                if(Vector3.Distance(sController.objs[j].transform.position, pos) < 0.3f && !CheckExist(sController.objs[j], sequinsRotate))
                 {
                     sequinsRotate.Add(sController.objs[j]);
                     sequinsNoRotate.Remove(sController.objs[j]);
@@ -368,7 +369,9 @@ public class Symmetry : MonoBehaviour {
     {
         if (HintNumber > 0 && HintNumber < 3 && !HintWasUsed)
         {
-            // The handler removes itself in GiveHints, so each rewarded video grants one hint.
+            // The handler removes itself in GiveHints, and a video not watched left it on, so it is
+            // taken off first: each rewarded video grants one hint.
+            AdMob.OnRewardedVideoShown -= GiveHints;
             AdMob.OnRewardedVideoShown += GiveHints;
             RewardedVideoController.Instance.ShowVideoBanner();
         }
@@ -394,5 +397,11 @@ public class Symmetry : MonoBehaviour {
     public void CloseHintDialog()
     {
         hintDialog.SetActive(false);
+    }
+
+    void OnDestroy()
+    {
+        // A handler left on by a video not watched goes with the scene.
+        AdMob.OnRewardedVideoShown -= GiveHints;
     }
 }

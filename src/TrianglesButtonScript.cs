@@ -44,15 +44,14 @@ public class TrianglesButtonScript : MonoBehaviour
     public void onDragUp()
     {
         isPress = false;
-        // Resets the drag holder and its icon scale on release.
-        gameObject.transform.GetChild(0).localPosition = new Vector3(0, 0, 0);
+        // Resets the dragged icon's position and scale on release.
+        gameObject.transform.GetChild(0).GetChild(0).localPosition = new Vector3(0, 0, 0);
         gameObject.transform.GetChild(0).GetChild(0).localScale = item.tempScale;
         ufp.StopCast();
-        if (PolyByNumbersHints.Instance.active)
+        // Undoes the press's hint look, even if the hint ended during the drag.
+        if (outline)
         {
             thisMeshRenderer.sharedMaterial = PolyPaint.Level.Instance.inactiveMaterial;
-            // The outline is destroyed only if hints are still on; turning them off during a drag
-            // leaves it on the part.
             Destroy(outline);
         }
     }

@@ -41,6 +41,18 @@ public class PolyTests
         Play.Do(Invariant($"up {s.x} {s.y - 200}"));
     }
 
+    /// <summary>Opens the video offer and accepts it; a skipped video (AdMob reports it not shown) when skip.</summary>
+    static void Offer(bool skip = false)
+    {
+        AdMob.VideoUnavailable = skip;
+        try
+        {
+            Play.Do("click UI Root/Hints/HintForAd");
+            Play.Do("click UI Root/Hints/HintForAdDialog/Yes");
+        }
+        finally { AdMob.VideoUnavailable = false; }
+    }
+
     [Fact]
     public void ADoubleTapOnTheTabStillFillsTheGrid()
     {
@@ -50,6 +62,19 @@ public class PolyTests
         Play.Do("frames 15");
         Assert.True(Play.Find(Cells + "1").activeInHierarchy);
         Assert.Equal(8, Play.Find(Cells + "1").transform.parent.childCount);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void ACategoryButtonOfTheViewShowsItsPanelAndHidesTheOthers()
+    {
+        const string View = "UI Root/Main/Scroll/ColorsByNumbersGrid/";
+        Play.Start("Main", 30);
+        Play.Do("click UI Root/Main/Tabs/ColorsByNumbers");
+        Play.Do("click " + View + "Categories/Category1");
+        Play.Do("click " + View + "Categories/Category2");
+        Assert.True(Play.Find(View + "Category2").activeSelf);
+        Assert.False(Play.Find(View + "Category1").activeSelf || Play.Find(View + "Category0").activeSelf);
         Play.NoErrors();
     }
 
@@ -86,6 +111,9 @@ public class PolyTests
     {
         var level = Open(1, 1);
         Assert.Equal(5, level.parts.Count);
+        float cos36 = Mathf.Cos(36f * Mathf.Deg2Rad);
+        Assert.Equal(1.5f * cos36, P(2).minHeight, 3);
+        Assert.Equal(cos36, ((Vector2)P(2).meshCenter).magnitude, 3);
         Assert.Equal("2", P(2).partNumber.GetComponent<TextMesh>().text);
         Assert.Equal(0.2f, P(2).partNumber.GetComponent<TextMesh>().characterSize);
         Assert.Equal("3", Play.Get<UILabel>(Button(3) + "/Number").text);
@@ -165,6 +193,7 @@ public class PolyTests
         Play.Do("release " + Button(4));
         Assert.Same(Level.Instance.inactiveMaterial, P(4).mRenderer.sharedMaterial);
         Assert.Null(P(4).GetComponent<Outline>());
+        Assert.Equal(Vector3.zero, Play.Find(Button(4) + "/Drag/Icon").transform.localPosition);
         Play.Do("wait 4");
 
         Open(1, 1, keep: true);
@@ -172,7 +201,11 @@ public class PolyTests
         Assert.True(hints.active);
         Assert.InRange(hints.timer.currentHintTimer, 5.3f, 6f);
         Assert.Equal("0:05", Play.Get<UILabel>("UI Root/Hints/Timer").text);
+        Play.Do("press " + Button(4));
         Play.Do("wait 6");
+        Play.Do("release " + Button(4));
+        Assert.Same(Level.Instance.inactiveMaterial, P(4).mRenderer.sharedMaterial);
+        Assert.Null(P(4).GetComponent<Outline>());
         Assert.False(hints.active);
         Assert.Equal(0, PlayerPrefs.GetInt("HintActive"));
         Assert.True(hints.button.GetComponent<BoxCollider>().enabled);
@@ -187,10 +220,18 @@ public class PolyTests
         Play.Do("wait 19");
         Assert.False(Play.Find("UI Root/Hints/HintForAd").activeSelf);
         Play.Do("wait 2");
-        Play.Do("click UI Root/Hints/HintForAd");
-        Play.Do("click UI Root/Hints/HintForAdDialog/Yes");
+        Offer(skip: true);
+        Offer();
         Assert.Equal(4, PlayerPrefs.GetInt("PolyByNumbersHintCount"));
         Assert.False(Play.Find("UI Root/Hints/HintForAd").activeSelf);
+        // A skipped offer left in the scene pays nothing for a video watched in Main.
+        Play.Do("wait 21");
+        Offer(skip: true);
+        Play.Do("click UI Root/Back");
+        Play.Do("frames 60");
+        Play.Do("click UI Root/Main/VideoReward");
+        Play.Do("click UI Root/Dialogs/RewardDialog/Yes");
+        Assert.Equal(4, PlayerPrefs.GetInt("PolyByNumbersHintCount"));
 
         PlayerPrefs.SetInt("PolyByNumbersHintCount", 98);
         Open(1, 1, keep: true);

@@ -136,6 +136,9 @@ public class QuizTests
         Assert.False(SequinsController.I.canRotate);
 
         Play.Do("click UI Root/Attempts");
+        AdMob.VideoUnavailable = true;
+        try { Play.Do("click UI Root/AttemptsDialog/Yes"); }
+        finally { AdMob.VideoUnavailable = false; }
         Play.Do("click UI Root/AttemptsDialog/Yes");
         Assert.Equal(5, Quiz.I.attempts);
         Assert.Equal(1, PlayerPrefs.GetInt("NumAdAuto"));

@@ -1,5 +1,6 @@
 // The Main scene's poly-by-numbers grid: SelectGeneratorCBN filling the colours-by-numbers view, one cell per model of each
-// Category (icons from Resources "ColorsByNumbersIcons/..."), done and percent on each cell, a cell opens PolyByNumbers.
+// Category (icons from Resources "ColorsByNumbersIcons/..."), done and percent on each cell, a cell opens PolyByNumbers; the
+// view's category switch (ColorsByNumbersMain: button N shows the panel of list entry N and hides the others).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -51,5 +52,14 @@ public static partial class Scenes
         select.lockItemPrefab = cell;
         select.gridScript = resizer;
         select.categories = cats;
+
+        var menu = Kit.Node("Categories", view).AddComponent<ColorsByNumbersMain>();
+        menu.categories = new List<MenuCategory>();
+        for (int c = 0; c < 3; c++)
+        {
+            int n = c;
+            menu.categories.Add(new MenuCategory { categoryObjects = new[] { Kit.Node("Category" + c, view) } });
+            Kit.Button(menu.gameObject, "Category" + c, () => menu.ShowCategory(n));
+        }
     }
 }

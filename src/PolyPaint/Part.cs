@@ -129,9 +129,8 @@ namespace PolyPaint
                 meshCenter += vertices[i];
             }
 
-            // Sums all vertices but divides by count−1, so this is not the plain mean. z is then
-            // forced to 0.001.
-            meshCenter /= (vertices.Length - 1);
+            // The mean of all vertices; z is then forced to 0.001.
+            meshCenter /= vertices.Length;
             meshCenter.z = 0.001f;
         }
 
@@ -150,10 +149,10 @@ namespace PolyPaint
 
         private void CalculateTriangleArea()
         {
-            // Mathf.Sin receives the angle in degrees, and the result is then scaled by Rad2Deg.
-            // minHeight is the smallest of the three heights derived from this value.
+            // The first triangle's area from two sides and the angle between them (turned to
+            // radians). minHeight is the smallest of the three heights derived from this value.
             triangleArea = Mathf.Abs(0.5f * Vector3.Distance(vertices[0], vertices[1]) * Vector3.Distance(vertices[0], vertices[2])
-               * Mathf.Sin(Vector3.Angle(vertices[0] - vertices[1], vertices[0] - vertices[2])) * Mathf.Rad2Deg);
+               * Mathf.Sin(Vector3.Angle(vertices[0] - vertices[1], vertices[0] - vertices[2]) * Mathf.Deg2Rad));
 
             tmpHeight = 2 * triangleArea / Vector3.Distance(vertices[0], vertices[1]);
             minHeight = tmpHeight;

@@ -68,9 +68,8 @@ namespace PolyPaint
                         
                     // prepare button
                     size = CalcScreenPercentage(new3DItem);
-                    // Multiplying by 120/size always yields 120 (for finite non-zero size), so
-                    // every copy ends at scale 120. A size of 0 gives NaN.
-                    size *= 120 / size;
+                    // The scale measured in the 500 pose, brought to the 120 of the button.
+                    size *= 120 / 500f;
       
                     new3DItem.transform.parent = newUserItem.transform.GetChild(0);
                     new3DItem.transform.localPosition = Vector3.zero;

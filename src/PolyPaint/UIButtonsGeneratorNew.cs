@@ -139,8 +139,8 @@ namespace PolyPaint
                     // they appear.
                     newUserItem.SetActive(false);
                     itemsToActivate.Add(newUserItem);
-                    trianglesItemScript = newUserItem.GetComponentInChildren<TrianglesItemScript>();
-                    uiTexture = newUserItem.GetComponentInChildren<UITexture>();
+                    trianglesItemScript = newUserItem.GetComponentInChildren<TrianglesItemScript>(true);
+                    uiTexture = newUserItem.GetComponentInChildren<UITexture>(true);
                     // The thumbnail is taken from a copy of the part placed at the photo
                     // container's origin. The copy is turned 180 degrees about y and keeps the
                     // part's own z roll.
@@ -161,13 +161,13 @@ namespace PolyPaint
                     // label is hidden so the digits stay out of the thumbnail.
                     if (new3DItem.transform.GetChild(0).GetComponent<TextMesh>())
                     {
-                        newUserItem.GetComponentInChildren<UILabel>().text = part.partNumber.GetComponent<TextMesh>().text;
+                        newUserItem.GetComponentInChildren<UILabel>(true).text = part.partNumber.GetComponent<TextMesh>().text;
                         trianglesItemScript.IndexButton = System.Int32.Parse(part.partNumber.GetComponent<TextMesh>().text);
                         new3DItem.transform.GetChild(0).GetComponent<TextMesh>().gameObject.SetActive(false);
                     }
                     else
                     {
-                        newUserItem.GetComponentInChildren<UILabel>().text = part.partNumber.GetComponent<TMPro.TextMeshPro>().text;
+                        newUserItem.GetComponentInChildren<UILabel>(true).text = part.partNumber.GetComponent<TMPro.TextMeshPro>().text;
                         trianglesItemScript.IndexButton = System.Int32.Parse(part.partNumber.GetComponent<TMPro.TextMeshPro>().text);
                         new3DItem.transform.GetChild(0).GetComponent<TMPro.TextMeshPro>().gameObject.SetActive(false);
                     }
@@ -184,9 +184,10 @@ namespace PolyPaint
                     RenderTexture.active = rt;
                     uiTexture.mainTexture = image;
                     trianglesItemScript.enabled = true;
-                    // Read before Destroy, which removes the copy at the end of the frame.
+                    // Read before the copy is removed, at once, so the next part's photo shows
+                    // only that part.
                     trianglesItemScript.tempScale = new3DItem.transform.localScale;
-                    Destroy(new3DItem);
+                    DestroyImmediate(new3DItem);
                     // uiItemCount is the child count taken at the end of the previous run, so it
                     // stays fixed within a run and includes hidden buttons. Below 10, each button
                     // shows at once. From 10 to 19, the queue is flushed on multiples of 5; after

@@ -163,12 +163,11 @@ public class Quiz : MonoBehaviour
         {
             CheckLastTimeOnStart();
         }
+        numAd = PlayerPrefs.GetInt("NumAd" + PlayerPrefs.GetString("QuizMode"));
         if (!available)
         {
             CloseLevel();
         }
-
-        numAd = PlayerPrefs.GetInt("NumAd" + PlayerPrefs.GetString("QuizMode"));
 
         categoryRewardAmount = PlayerPrefs.GetInt("QuizModeReward", 3000);
         categoryRewardLabel.text = categoryRewardAmount.ToString();
@@ -436,25 +435,25 @@ public class Quiz : MonoBehaviour
         int achieve2Stars = PlayerPrefs.GetInt(stars2Pref, 0);
         int achieve3Stars = PlayerPrefs.GetInt(stars3Pref, 0);
 
-        // The key joins the 1-based level number and the type as digits: level 3 of type 12 reads
-        // "Stars312". Different pairs can join to the same key, such as level 1 of type 12 and
-        // level 11 of type 2.
+        // The key joins the 1-based level number and the type as digits: level 3 of type 120 reads
+        // "Stars3120". The type values (0 to 9, then 100 to 190) keep the keys of different pairs
+        // apart while a category has fewer than 110 levels.
         if (PlayerPrefs.HasKey("Stars" + (Convert.ToInt32((string.Empty + (currentLevel + 1) + currentType))).ToString()))
         {
             stars = PlayerPrefs.GetInt("Stars" + (Convert.ToInt32((string.Empty + (currentLevel + 1) + currentType))).ToString());
-            isOpened = true;
+            isOpened = stars > 0;
         }
 
         if (AchieveManager.Instance != null)
         {
             if (!isOpened)
             {
-                AchieveManager.Instance.SetLevel(AchieveManager.TypeAchive.QuizAllLevelsComplete, 1);
-                if (this.stars == 1)
+                AchieveManager.Instance.AddLevel(AchieveManager.TypeAchive.QuizAllLevelsComplete, 1);
+                if (this.stars == 2)
                 {
                     AchieveManager.Instance.AddLevel(AchieveManager.TypeAchive.Quiz2StarComplete, 1);
                 }
-                else if (this.stars == 2)
+                else if (this.stars == 3)
                 {
                     AchieveManager.Instance.AddLevel(AchieveManager.TypeAchive.Quiz2StarComplete, 1);
                     AchieveManager.Instance.AddLevel(AchieveManager.TypeAchive.Quiz3StarComplete, 1);
@@ -462,19 +461,19 @@ public class Quiz : MonoBehaviour
             }
             else
             {
-                if (stars == 0)
+                if (stars == 1)
                 {
-                    if (this.stars == 1)
+                    if (this.stars == 2)
                     {
                         AchieveManager.Instance.AddLevel(AchieveManager.TypeAchive.Quiz2StarComplete, 1);
                     }
-                    else if (this.stars == 2)
+                    else if (this.stars == 3)
                     {
                         AchieveManager.Instance.AddLevel(AchieveManager.TypeAchive.Quiz2StarComplete, 1);
                         AchieveManager.Instance.AddLevel(AchieveManager.TypeAchive.Quiz3StarComplete, 1);
                     }
                 }
-                else if (stars == 1 && this.stars == 2)
+                else if (stars == 2 && this.stars == 3)
                 {
                     AchieveManager.Instance.AddLevel(AchieveManager.TypeAchive.Quiz3StarComplete, 1);
                 }
@@ -606,12 +605,10 @@ public class Quiz : MonoBehaviour
                 // Если время прошло
                 if (difference.TotalSeconds >= delay)
                 {
-                    available = true;
-                    // These keys use the object name, while the rest of this class uses the
-                    // "QuizMode" suffix, so they hit a different entry unless the two match.
-                    PlayerPrefs.SetInt("Available" + gameObject.name, 1);
-                    PlayerPrefs.SetInt("Attempts" + gameObject.name, 5);
-                    if (PlayerPrefs.HasKey("NumAd" + gameObject.name) && PlayerPrefs.GetInt("NumAd" + gameObject.name) == 0)
+                    LevelOn();
+                    PlayerPrefs.SetInt("Available" + PlayerPrefs.GetString("QuizMode"), 1);
+                    PlayerPrefs.SetInt("Attempts" + PlayerPrefs.GetString("QuizMode"), 5);
+                    if (PlayerPrefs.HasKey("NumAd" + PlayerPrefs.GetString("QuizMode")) && PlayerPrefs.GetInt("NumAd" + PlayerPrefs.GetString("QuizMode")) == 0)
                     {
                         PlayerPrefs.SetInt("NumAd" + PlayerPrefs.GetString("QuizMode"), 2);
                     }
@@ -634,7 +631,9 @@ public class Quiz : MonoBehaviour
 
     public void GiveYes()
     {
-        // Unsubscribed in GiveAttemps, so the handler fires once per watched video.
+        // Removed first and again in GiveAttemps, so a video that was not shown leaves no second
+        // handler and the handler fires once per watched video.
+        AdMob.OnRewardedVideoShown -= GiveAttemps;
         AdMob.OnRewardedVideoShown += GiveAttemps;
         RewardedVideoController.Instance.ShowVideoBanner();
     }
@@ -655,6 +654,11 @@ public class Quiz : MonoBehaviour
         PlayerPrefs.SetInt("NumAd" + PlayerPrefs.GetString("QuizMode"), numAd);
         PlayerPrefs.SetInt("Available" + PlayerPrefs.GetString("QuizMode"), 1);
         attemptsObj.GetComponent<UI2DSprite>().fillAmount = 1f;
+    }
+
+    void OnDestroy()
+    {
+        AdMob.OnRewardedVideoShown -= GiveAttemps;
     }
 
     void CloseLevel()

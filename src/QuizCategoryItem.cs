@@ -110,7 +110,9 @@ public class QuizCategoryItem : MonoBehaviour
         }
         else
         {
+            available = true;
             timeLable.transform.parent.gameObject.SetActive(false);
+            gameObject.GetComponent<UI2DSprite>().color = Color.white;
             gameObject.GetComponent<BoxCollider>().enabled = true;
             PlayerPrefs.SetInt("NumAd" + gameObject.name, 2);
             PlayerPrefs.SetInt("Available" + gameObject.name, 1);

@@ -36,6 +36,15 @@ public class QuizTests
 
     static int Up() { return SequinsController.I.objs.Count(o => o.transform.rotation.z >= 0f); }
     static string Ago(double seconds) { return DateTime.Now.AddSeconds(-seconds).ToBinary().ToString(); }
+    static float[] Achieved() { return new[] { "QuizAllLevels", "Quiz2Star", "Quiz3Star" }.Select(a => PlayerPrefs.GetFloat("achieve_level_" + a + "Complete")).ToArray(); }
+
+    static void NoVideo()
+    {
+        Play.Do("click UI Root/Attempts");
+        AdMob.VideoUnavailable = true;
+        try { Play.Do("click UI Root/AttemptsDialog/Yes"); }
+        finally { AdMob.VideoUnavailable = false; }
+    }
 
     [Fact]
     public void QuizMenuShowsCategoriesAndTheirLevelsAndALevelStartsTheQuiz()
@@ -93,10 +102,14 @@ public class QuizTests
         Assert.Equal(3, PlayerPrefs.GetInt("Stars1120"));
         Assert.Equal(0, PlayerPrefs.GetInt("State2120", 1));
         Assert.Equal(1, PlayerPrefs.GetInt("Sights"));
+        Assert.Equal(new[] { 1f, 1f, 1f }, Achieved());
         Play.Do("click UI Root/WinDialog/Next");
         Assert.Equal("Level 2/5", Play.Get<UILabel>("UI Root/Level").text);
         Assert.Equal("Sights 2", Segmenting.I.mat1.GetTexture("_SecondTex").name);
         Assert.Equal(0, Up());
+        Touch();
+        Play.Do("click " + Answer(true));
+        Assert.Equal(2f, Achieved()[0]);
         Play.NoErrors();
     }
 
@@ -116,6 +129,7 @@ public class QuizTests
         Play.Do("click " + Answer(true));
         Assert.Equal(stars, Quiz.I.winStars.Count(s => s.activeSelf));
         Assert.Equal(Math.Max(2, stars), PlayerPrefs.GetInt("Stars13"));
+        Assert.Equal(new[] { 0f, 0f, stars == 3 ? 1f : 0f }, Achieved());
         Play.NoErrors();
     }
 
@@ -134,8 +148,12 @@ public class QuizTests
         Assert.True(Play.Find("UI Root/Attempts/Ad").activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("AvailableAuto", 1));
         Assert.False(SequinsController.I.canRotate);
+        NoVideo();
+        Play.Start("Quiz", 5, keepData: true);
+        Assert.True(Play.Find("UI Root/Attempts/Ad").activeSelf);
+        Assert.False(Play.Find("UI Root/Attempts/Label").activeSelf);
 
-        Play.Do("click UI Root/Attempts");
+        NoVideo();
         Play.Do("click UI Root/AttemptsDialog/Yes");
         Assert.Equal(5, Quiz.I.attempts);
         Assert.Equal(1, PlayerPrefs.GetInt("NumAdAuto"));
@@ -151,6 +169,14 @@ public class QuizTests
         Engine.Frames(1);
         Assert.False(Play.Find("UI Root/LoseBg").activeSelf);
         Assert.Equal(5, PlayerPrefs.GetInt("AttemptsAuto"));
+        Assert.Equal(2, PlayerPrefs.GetInt("NumAdAuto"));
+
+        StartQuiz("Auto", 0, "AttemptsAuto", 0, "AvailableAuto", 0, "NumAdAuto", 0, "AutoTime", Ago(Scenes.QuizDelay + 1));
+        Assert.Equal("5", Play.Get<UILabel>("UI Root/Attempts/Label").text);
+        Touch();
+        Play.Do("click " + Answer(false));
+        Assert.False(Play.Find("UI Root/LoseBg").activeSelf);
+        Assert.Equal(4, PlayerPrefs.GetInt("AttemptsAuto"));
         Assert.Equal(2, PlayerPrefs.GetInt("NumAdAuto"));
         Play.NoErrors();
     }

@@ -1,6 +1,8 @@
 // The Quiz scene: the mini sequins board over the level's picture, four answers, attempts with their lockout and video
-// refill, the win and congrats dialogs; and the category prefabs "QuizPrefabs/QuizCategory{n}" Quiz loads.
+// refill, the win and congrats dialogs, the quiz achievements a win credits; and the category prefabs
+// "QuizPrefabs/QuizCategory{n}" Quiz loads.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
@@ -80,7 +82,38 @@ public static partial class Scenes
         rvc.currencyLabel = Kit.Label(ui, "Currency", "0");
         rvc.gameObject.SetActive(true);
 
+        QuizAchievements(ui);
         SceneLoading(ui);
+    }
+
+    /// <summary>
+    /// The scene's AchieveManager with Main's three quiz achievements; its quiz helper has no category buttons here, so
+    /// Init starts them at 0 and the scene's wins add to that.
+    /// </summary>
+    static void QuizAchievements(GameObject ui)
+    {
+        var go = Kit.Node("AchieveManager");
+        var am = go.AddComponent<AchieveManager>();
+        am.quizCatHelper = go.AddComponent<QuizCategoriesHelper>();
+        am.quizCatHelper.categories = new QuizCategoryItem[0];
+        am.achieveInfos = AchieveTable.Where(r => r.StartsWith("Quiz")).Select(r => r.Split('|'))
+            .Select(f => new AchieveManager.AchieveInfo
+            {
+                typeAchive = (AchieveManager.TypeAchive)System.Enum.Parse(typeof(AchieveManager.TypeAchive), f[0]), engName = f[1],
+                RusName = f[2], levels = System.Array.ConvertAll(f[3].Split(' '), float.Parse), rewards = (int[])AchieveRewards.Clone()
+            }).ToList();
+        am.achievementsWindow = Kit.Node("Achievements", ui, false);
+        am.achievesGrid = Kit.Add<UIGrid>(am.achievementsWindow, "Grid");
+        var p = am.achievePrefab = Kit.Prefab("Achieve");
+        var a = p.AddComponent<Achieve>();
+        a.levels = new float[AchieveRewards.Length];
+        a.icon = Kit.Sprite2D(p, "Icon");
+        a.label = Kit.Label(p, "Label");
+        a.rewardAmount = Kit.Label(p, "Amount");
+        a.statusFill = Kit.Sprite2D(Kit.Node("Status", p), "Fill");
+        a.btnGetParent = Kit.Node("Reward", p);
+        a.btnGet = Kit.Node("Get", a.btnGetParent, false);
+        a.dots = new GameObject[0];
     }
 
     static GameObject[] Stars(GameObject dialog)

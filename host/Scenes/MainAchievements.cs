@@ -1,6 +1,7 @@
 // The Main scene's achievements (AchieveManager, one AchieveInfo per achievement the game counts, the window and the Achieve
 // prefab), return days (DayCounter), time in game (TimeCounter) and the daily rewards' bonus panel with its day tiles.
 using System.Collections.Generic;
+using System.Linq;
 using Pet;
 using UnityEngine;
 using TA = AchieveManager.TypeAchive;
@@ -108,5 +109,34 @@ public static partial class Scenes
         var b = Kit.Button(parent, name).AddComponent<OpenBonusPanel>();
         b.bonusPanel = panel;
         b.active = open;
+    }
+
+    /// <summary>
+    /// A mini-game scene's AchieveManager: the rows of Main's list that keep, an empty quiz helper, a hidden window.
+    /// </summary>
+    static void SceneAchievements(GameObject uiRoot, System.Func<string, bool> keep)
+    {
+        var go = Kit.Node("AchieveManager");
+        var am = go.AddComponent<AchieveManager>();
+        am.quizCatHelper = go.AddComponent<QuizCategoriesHelper>();
+        am.quizCatHelper.categories = new QuizCategoryItem[0];
+        am.achieveInfos = AchieveTable.Where(keep).Select(r => r.Split('|'))
+            .Select(f => new AchieveManager.AchieveInfo
+            {
+                typeAchive = (TA)System.Enum.Parse(typeof(TA), f[0]), engName = f[1], RusName = f[2],
+                levels = System.Array.ConvertAll(f[3].Split(' '), float.Parse), rewards = (int[])AchieveRewards.Clone()
+            }).ToList();
+        am.achievementsWindow = Kit.Node("Achievements", uiRoot, false);
+        am.achievesGrid = Kit.Add<UIGrid>(am.achievementsWindow, "Grid");
+        var p = am.achievePrefab = Kit.Prefab("Achieve");
+        var a = p.AddComponent<Achieve>();
+        a.levels = new float[AchieveRewards.Length];
+        a.icon = Kit.Sprite2D(p, "Icon");
+        a.label = Kit.Label(p, "Label");
+        a.rewardAmount = Kit.Label(p, "Amount");
+        a.statusFill = Kit.Sprite2D(Kit.Node("Status", p), "Fill");
+        a.btnGetParent = Kit.Node("Reward", p);
+        a.btnGet = Kit.Node("Get", a.btnGetParent, false);
+        a.dots = new GameObject[0];
     }
 }

@@ -3,10 +3,8 @@
 // and face picker, hints with their timer and video offer, the stop / start buttons of the finished model, the
 // achievements the scene counts, and the way back to Main.
 using System.Collections.Generic;
-using System.Linq;
 using PolyPaint;
 using UnityEngine;
-using TA = AchieveManager.TypeAchive;
 
 public static partial class Scenes
 {
@@ -125,28 +123,7 @@ public static partial class Scenes
     /// </summary>
     static void PolyAchievements(GameObject uiRoot)
     {
-        var go = Kit.Node("AchieveManager");
-        var am = go.AddComponent<AchieveManager>();
-        am.quizCatHelper = go.AddComponent<QuizCategoriesHelper>();
-        am.quizCatHelper.categories = new QuizCategoryItem[0];
-        am.achieveInfos = AchieveTable.Where(r => !r.StartsWith("Quiz") && !r.StartsWith("BuyAll")).Select(r => r.Split('|'))
-            .Select(f => new AchieveManager.AchieveInfo
-            {
-                typeAchive = (TA)System.Enum.Parse(typeof(TA), f[0]), engName = f[1], RusName = f[2],
-                levels = System.Array.ConvertAll(f[3].Split(' '), float.Parse), rewards = (int[])AchieveRewards.Clone()
-            }).ToList();
-        am.achievementsWindow = Kit.Node("Achievements", uiRoot, false);
-        am.achievesGrid = Kit.Add<UIGrid>(am.achievementsWindow, "Grid");
-        var p = am.achievePrefab = Kit.Prefab("Achieve");
-        var a = p.AddComponent<Achieve>();
-        a.levels = new float[AchieveRewards.Length];
-        a.icon = Kit.Sprite2D(p, "Icon");
-        a.label = Kit.Label(p, "Label");
-        a.rewardAmount = Kit.Label(p, "Amount");
-        a.statusFill = Kit.Sprite2D(Kit.Node("Status", p), "Fill");
-        a.btnGetParent = Kit.Node("Reward", p);
-        a.btnGet = Kit.Node("Get", a.btnGetParent, false);
-        a.dots = new GameObject[0];
+        SceneAchievements(uiRoot, r => !r.StartsWith("Quiz") && !r.StartsWith("BuyAll"));
         Kit.Node("ColorsByNumbersHelper").AddComponent<ColorsByNumbersHelper>();
     }
 }

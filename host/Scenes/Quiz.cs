@@ -1,5 +1,6 @@
 // The Quiz scene: the mini sequins board over the level's picture, four answers, attempts with their lockout and video
-// refill, the win and congrats dialogs; and the category prefabs "QuizPrefabs/QuizCategory{n}" Quiz loads.
+// refill, the win and congrats dialogs, the quiz achievements a win credits; and the category prefabs
+// "QuizPrefabs/QuizCategory{n}" Quiz loads.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -80,6 +81,8 @@ public static partial class Scenes
         rvc.currencyLabel = Kit.Label(ui, "Currency", "0");
         rvc.gameObject.SetActive(true);
 
+        // The quiz achievements a win credits; with no category buttons here, Init starts them at 0.
+        SceneAchievements(ui, r => r.StartsWith("Quiz"));
         SceneLoading(ui);
     }
 

@@ -46,13 +46,11 @@ public class CurrencyTests
         Play.Do("click UI Root/Main/VideoReward");
         Play.Do("click UI Root/Dialogs/RewardDialog/Yes");
         Assert.Equal(2000, PlayerPrefs.GetInt("shopcurrency"));
-        AdMob.VideoUnavailable = true;
-        try
+        Play.WithoutVideo(() =>
         {
             Play.Do("click UI Root/Main/VideoReward");
             Play.Do("click UI Root/Dialogs/RewardDialog/Yes");
-        }
-        finally { AdMob.VideoUnavailable = false; }
+        });
         Play.Do("click UI Root/Main/Bonus");
         Play.Do("click UI Root/Dialogs/BonusDialog/Yes");
         Assert.Equal(2000, PlayerPrefs.GetInt("shopcurrency"));

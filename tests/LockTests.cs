@@ -111,13 +111,11 @@ public class LockTests
     public void OnlyAShownVideoCountingToExactlyZeroUnlocks()
     {
         Play.Start("Main");
-        try
+        Play.WithoutVideo(() =>
         {
-            AdMob.VideoUnavailable = true;
             WatchFor("LockItemRegular3");
             Assert.False(On(D + "SimpleLockDialog"));
-        }
-        finally { AdMob.VideoUnavailable = false; }
+        });
         Play.Do("click UI Root/Main/VideoReward");
         Play.Do("click " + D + "RewardDialog/Yes");
         Assert.Equal(2, Cell("LockItemRegular3").videosLeft);

@@ -38,4 +38,12 @@ public static class Play
     public static T Get<T>(string path) { return Find(path).GetComponent<T>(); }
 
     public static void NoErrors() { Assert.Empty(Engine.Errors); }
+
+    /// <summary>Runs the steps while the ad service reports every rewarded video as not shown.</summary>
+    public static void WithoutVideo(Action steps)
+    {
+        AdMob.VideoUnavailable = true;
+        try { steps(); }
+        finally { AdMob.VideoUnavailable = false; }
+    }
 }

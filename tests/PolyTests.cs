@@ -41,16 +41,11 @@ public class PolyTests
         Play.Do(Invariant($"up {s.x} {s.y - 200}"));
     }
 
-    /// <summary>Opens the video offer and accepts it; a skipped video (AdMob reports it not shown) when skip.</summary>
-    static void Offer(bool skip = false)
+    /// <summary>Opens the video offer and accepts it.</summary>
+    static void Offer()
     {
-        AdMob.VideoUnavailable = skip;
-        try
-        {
-            Play.Do("click UI Root/Hints/HintForAd");
-            Play.Do("click UI Root/Hints/HintForAdDialog/Yes");
-        }
-        finally { AdMob.VideoUnavailable = false; }
+        Play.Do("click UI Root/Hints/HintForAd");
+        Play.Do("click UI Root/Hints/HintForAdDialog/Yes");
     }
 
     [Fact]
@@ -220,13 +215,13 @@ public class PolyTests
         Play.Do("wait 19");
         Assert.False(Play.Find("UI Root/Hints/HintForAd").activeSelf);
         Play.Do("wait 2");
-        Offer(skip: true);
+        Play.WithoutVideo(Offer);
         Offer();
         Assert.Equal(4, PlayerPrefs.GetInt("PolyByNumbersHintCount"));
         Assert.False(Play.Find("UI Root/Hints/HintForAd").activeSelf);
         // A skipped offer left in the scene pays nothing for a video watched in Main.
         Play.Do("wait 21");
-        Offer(skip: true);
+        Play.WithoutVideo(Offer);
         Play.Do("click UI Root/Back");
         Play.Do("frames 60");
         Play.Do("click UI Root/Main/VideoReward");

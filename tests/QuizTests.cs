@@ -38,12 +38,10 @@ public class QuizTests
     static string Ago(double seconds) { return DateTime.Now.AddSeconds(-seconds).ToBinary().ToString(); }
     static float[] Achieved() { return new[] { "QuizAllLevels", "Quiz2Star", "Quiz3Star" }.Select(a => PlayerPrefs.GetFloat("achieve_level_" + a + "Complete")).ToArray(); }
 
-    static void NoVideo()
+    static void RefillWithoutVideo()
     {
         Play.Do("click UI Root/Attempts");
-        AdMob.VideoUnavailable = true;
-        try { Play.Do("click UI Root/AttemptsDialog/Yes"); }
-        finally { AdMob.VideoUnavailable = false; }
+        Play.WithoutVideo(() => Play.Do("click UI Root/AttemptsDialog/Yes"));
     }
 
     [Fact]
@@ -148,12 +146,12 @@ public class QuizTests
         Assert.True(Play.Find("UI Root/Attempts/Ad").activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("AvailableAuto", 1));
         Assert.False(SequinsController.I.canRotate);
-        NoVideo();
+        RefillWithoutVideo();
         Play.Start("Quiz", 5, keepData: true);
         Assert.True(Play.Find("UI Root/Attempts/Ad").activeSelf);
         Assert.False(Play.Find("UI Root/Attempts/Label").activeSelf);
 
-        NoVideo();
+        RefillWithoutVideo();
         Play.Do("click UI Root/AttemptsDialog/Yes");
         Assert.Equal(5, Quiz.I.attempts);
         Assert.Equal(1, PlayerPrefs.GetInt("NumAdAuto"));

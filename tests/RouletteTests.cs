@@ -183,9 +183,7 @@ public class RouletteTests
         Open();
         SpinAndStop();
         int cash = Cash;
-        AdMob.VideoUnavailable = true;
-        try { Spin(5); }
-        finally { AdMob.VideoUnavailable = false; }
+        Play.WithoutVideo(() => Spin(5));
         Assert.Equal(cash, Cash);
         Assert.False(Wheel.GetComponent<TweenRotation>().enabled);
         Assert.Equal(Wheel.maxCoins - 1, PlayerPrefs.GetInt("timebaseditem_0_video_shown"));

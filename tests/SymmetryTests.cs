@@ -133,9 +133,7 @@ public class SymmetryTests
         Play.Do("click UI Root/Hint");
         Assert.Equal("2", s.hintLabel.text);
         Assert.True(Play.Find("UI Root/HintDialog").activeSelf);
-        AdMob.VideoUnavailable = true;
-        try { Play.Do("click UI Root/HintDialog/Yes"); }
-        finally { AdMob.VideoUnavailable = false; }
+        Play.WithoutVideo(() => Play.Do("click UI Root/HintDialog/Yes"));
         Assert.Equal("2", s.hintLabel.text);
         Play.Do("click UI Root/HintDialog/Yes");
         Assert.Equal("1", s.hintLabel.text);

@@ -117,13 +117,12 @@ public class SequinsController : MonoBehaviour, UnityEngine.EventSystems.IDragHa
                 timer = time;
             } 
 
-            PointerEventData data2 = data;
             // Matches by the PointerEventData reference, so one finger is tracked per pointer; an
             // untracked pointer moves nothing.
             currFinger = null;
             foreach (Finger f in fingers)
             {
-                if (f.data == data2)
+                if (f.data == data)
                 {
                     currFinger = f;
                     break;
@@ -525,11 +524,10 @@ public class SequinsController : MonoBehaviour, UnityEngine.EventSystems.IDragHa
 	public void OnPointerUp(PointerEventData eventData)
 	{	
 		onFingerUp();
-        PointerEventData data = eventData;
 
         foreach(Finger f in fingers)
         {
-            if(f.data == data)
+            if(f.data == eventData)
             {
                 // Leaves the loop right after removing, so the list is not changed during further
                 // enumeration.

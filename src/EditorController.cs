@@ -76,15 +76,15 @@ public class EditorController : MonoBehaviour
                 // change only the local.
                 bool hop = false;
 
-                var obj = this.obj.transform.GetChild(i).gameObject;
+                var child = obj.transform.GetChild(i).gameObject;
 
                 // The material name chooses which texture offset is used; sequins with other
                 // material names are skipped.
-                if (obj.GetComponent<Sequin>().materials[1].name == "Sequin")
+                if (child.GetComponent<Sequin>().materials[1].name == "Sequin")
                 {
                     // The uv is scaled and shifted before sampling, e.g. uv.x 0.5 gives (0.81 -
                     // 0.363) * width, about 0.447 of the width.
-                    Color c = tex.GetPixel((int)(((obj.GetComponent<Sequin>().uv[3].x * 1.62f) - 0.363f) * tex.width), (int)(((obj.GetComponent<Sequin>().uv[3].y * 1.131f) - 0.03f) * tex.height));
+                    Color c = tex.GetPixel((int)(((child.GetComponent<Sequin>().uv[3].x * 1.62f) - 0.363f) * tex.width), (int)(((child.GetComponent<Sequin>().uv[3].y * 1.131f) - 0.03f) * tex.height));
                     // Each channel is rounded to one decimal so similar shades group into the same
                     // ColorsByNumbers entry.
                     c.r = (float)System.Math.Round(c.r, 1);
@@ -96,25 +96,25 @@ public class EditorController : MonoBehaviour
                     if (c.r > 0.9f && c.g > 0.9f && c.b > 0.9f)
                     {
                         c = Color.black;
-                        obj.GetComponent<Sequin>().isBackground = true;
+                        child.GetComponent<Sequin>().isBackground = true;
                         hop = true;
                     }
                     else
                     {
-                        obj.GetComponent<Sequin>().isBackground = false;
+                        child.GetComponent<Sequin>().isBackground = false;
                     }
 
                     if (!hop)
                     {
-                        ColorsByNumbers.Instance.AddColor(c, obj.GetComponent<Sequin>());
-                        obj.transform.GetChild(1).GetComponent<MeshRenderer>().material.SetTexture("_SecondTex", null);
-                        obj.transform.GetChild(1).GetComponent<MeshRenderer>().material.color = c * color;
+                        ColorsByNumbers.Instance.AddColor(c, child.GetComponent<Sequin>());
+                        child.transform.GetChild(1).GetComponent<MeshRenderer>().material.SetTexture("_SecondTex", null);
+                        child.transform.GetChild(1).GetComponent<MeshRenderer>().material.color = c * color;
                     }
                 }
 
-                if (obj.GetComponent<Sequin>().materials[1].name == "Sequin 1")
+                if (child.GetComponent<Sequin>().materials[1].name == "Sequin 1")
                 {
-                    Color c = tex.GetPixel((int)(((obj.GetComponent<Sequin>().uv[3].x * 1.62f) - 0.325f) * tex.width), (int)(((obj.GetComponent<Sequin>().uv[3].y * 1.131f) - 0.010f) * tex.height));
+                    Color c = tex.GetPixel((int)(((child.GetComponent<Sequin>().uv[3].x * 1.62f) - 0.325f) * tex.width), (int)(((child.GetComponent<Sequin>().uv[3].y * 1.131f) - 0.010f) * tex.height));
                     c.r = (float)System.Math.Round(c.r, 1);
                     c.g = (float)System.Math.Round(c.g, 1);
                     c.b = (float)System.Math.Round(c.b, 1);
@@ -122,19 +122,19 @@ public class EditorController : MonoBehaviour
                     if (c.r > 0.9f && c.g > 0.9f && c.b > 0.9f)
                     {
                         c = Color.black;
-                        obj.GetComponent<Sequin>().isBackground = true;
+                        child.GetComponent<Sequin>().isBackground = true;
                         hop = true;
                     }
                     else
                     {
-                        obj.GetComponent<Sequin>().isBackground = false;
+                        child.GetComponent<Sequin>().isBackground = false;
                     }
 
                     if (!hop)
                     {
-                        ColorsByNumbers.Instance.AddColor(c, obj.GetComponent<Sequin>());
-                        obj.transform.GetChild(1).GetComponent<MeshRenderer>().material.SetTexture("_SecondTex", null);
-                        obj.transform.GetChild(1).GetComponent<MeshRenderer>().material.color = c * color;
+                        ColorsByNumbers.Instance.AddColor(c, child.GetComponent<Sequin>());
+                        child.transform.GetChild(1).GetComponent<MeshRenderer>().material.SetTexture("_SecondTex", null);
+                        child.transform.GetChild(1).GetComponent<MeshRenderer>().material.color = c * color;
                     }
                 }
             }

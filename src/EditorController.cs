@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Editor helper; each public bool is set in the Inspector, runs its action once from Update and is
-/// then cleared, except hop, which is never cleared because the loop sets only its local copy.
+/// then cleared.
 /// </summary>
 public class EditorController : MonoBehaviour
 {
@@ -72,9 +72,8 @@ public class EditorController : MonoBehaviour
             ResetMaterials();
             for (int i = 0; i < obj.transform.childCount; i++)
             {
-                // This local hides the hop field, so the assignments in the loop and at the end
-                // change only the local.
-                bool hop = false;
+                // Set when the sampled pixel is background, so the sequin gets no numbered colour.
+                bool background = false;
 
                 var child = obj.transform.GetChild(i).gameObject;
 
@@ -97,14 +96,14 @@ public class EditorController : MonoBehaviour
                     {
                         c = Color.black;
                         child.GetComponent<Sequin>().isBackground = true;
-                        hop = true;
+                        background = true;
                     }
                     else
                     {
                         child.GetComponent<Sequin>().isBackground = false;
                     }
 
-                    if (!hop)
+                    if (!background)
                     {
                         ColorsByNumbers.Instance.AddColor(c, child.GetComponent<Sequin>());
                         child.transform.GetChild(1).GetComponent<MeshRenderer>().material.SetTexture("_SecondTex", null);
@@ -123,14 +122,14 @@ public class EditorController : MonoBehaviour
                     {
                         c = Color.black;
                         child.GetComponent<Sequin>().isBackground = true;
-                        hop = true;
+                        background = true;
                     }
                     else
                     {
                         child.GetComponent<Sequin>().isBackground = false;
                     }
 
-                    if (!hop)
+                    if (!background)
                     {
                         ColorsByNumbers.Instance.AddColor(c, child.GetComponent<Sequin>());
                         child.transform.GetChild(1).GetComponent<MeshRenderer>().material.SetTexture("_SecondTex", null);

@@ -142,16 +142,16 @@ public class Item : MonoBehaviour
 		string[] splited = data.Split (',');
 
         Texture2D tex;
-        int name;
+        int texNumber;
         int indexCol;
 
 		for (int i = 0; i < 2; i++)
 		{
-            name = Convert.ToInt32(splited[i]);
+            texNumber = Convert.ToInt32(splited[i]);
             indexCol = Convert.ToInt32 (splited [i + 2]);
 
             // A texture name of -1 means no texture was chosen, so the default resource is shown.
-            if (name > -1)
+            if (texNumber > -1)
             {
                 tex = Resources.Load("Color/" + splited[i]) as Texture2D;
             }

@@ -221,11 +221,11 @@ public class SoundPlayer : MonoBehaviour
     /// <summary>
     /// Mutes only the sources assigned in the inspector array.
     /// </summary>
-    public void MuteSounds(bool flag)
+    public void MuteSounds(bool mute)
     {
         foreach (var item in sources)
         {
-            item.mute = flag;
+            item.mute = mute;
         }
     }
 

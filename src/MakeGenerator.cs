@@ -41,7 +41,7 @@ public class MakeGenerator : MonoBehaviour
         {
             // Missing keys are skipped, but makedNum still follows the key index rather than the
             // spawn order.
-            if (PlayerPrefs.HasKey(Game.I.presetName + (i)))
+            if (PlayerPrefs.HasKey(Game.I.presetName + i))
             {
                 makedPreset = Instantiate(presetUIPrefab, makeGrid.transform);
                 makedPreset.GetComponent<Item>().makedNum = i + 1;

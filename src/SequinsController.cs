@@ -22,7 +22,7 @@ public class Finger
 /// Turns finger drags into sequin rotations by sphere-casting along the path and rotating what the
 /// casts hit.
 /// </summary>
-public class SequinsController : MonoBehaviour, UnityEngine.EventSystems.IDragHandler, UnityEngine.EventSystems.IPointerUpHandler, UnityEngine.EventSystems.IPointerDownHandler
+public class SequinsController : MonoBehaviour, IDragHandler, IPointerUpHandler, IPointerDownHandler
 {
     public static SequinsController I;
 

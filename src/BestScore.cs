@@ -43,9 +43,9 @@ public class BestScore : MonoBehaviour
 		{
 			if (bestScore != 0)
 			{
-				int num = bestScore % 60;
-				int num2 = bestScore / 60;
-				bestScoreLabel.text = $"{num2:00}:{num:00}";
+				int seconds = bestScore % 60;
+				int minutes = bestScore / 60;
+				bestScoreLabel.text = $"{minutes:00}:{seconds:00}";
 			}
 			else
 			{
@@ -62,9 +62,9 @@ public class BestScore : MonoBehaviour
 	{
 		if (scoreType == ScoreType.BestTime)
 		{
-			int num = currentScore % 60;
-			int num2 = currentScore / 60;
-			endGameScoreLabel.text = $"Your time: {num2:00}:{num:00}";
+			int seconds = currentScore % 60;
+			int minutes = currentScore / 60;
+			endGameScoreLabel.text = $"Your time: {minutes:00}:{seconds:00}";
 		}
 		else
 		{

@@ -34,7 +34,7 @@ public class BestScore : MonoBehaviour
 
 	private void UpdateBestScoreLabel()
 	{
-		if (!(bestScoreLabel != null))
+		if (bestScoreLabel == null)
 		{
 			return;
 		}

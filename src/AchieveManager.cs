@@ -199,8 +199,7 @@ public class AchieveManager : MonoBehaviour
 	/// </summary>
 	public int GetCurrentAchieveLevel(TypeAchive type)
 	{
-		Achieve[] array = achieves;
-		foreach (Achieve achieve in array)
+		foreach (Achieve achieve in achieves)
 		{
 			if (achieve.type == type)
 			{
@@ -313,7 +312,7 @@ public class AchieveManager : MonoBehaviour
 	{
 		totalActiveLockItems = 0;
 		availableItems = 0;
-		bool flag = false;
+		bool unlocked = false;
 		for (int i = 0; i < RVC_Indexes.Length; i++)
 		{
 			for (int j = 0; j < RewardedVideoController.Instance.lockItems[RVC_Indexes[i]].listItems.Count; j++)
@@ -322,8 +321,8 @@ public class AchieveManager : MonoBehaviour
 				if (listItem.lockOnStart)
 				{
 					totalActiveLockItems++;
-					flag = ((PlayerPrefs.GetInt("lockitem_" + listItem.itemIndex, 0) == 1) ? true : false);
-					if (flag)
+					unlocked = PlayerPrefs.GetInt("lockitem_" + listItem.itemIndex, 0) == 1;
+					if (unlocked)
 					{
 						availableItems++;
 					}

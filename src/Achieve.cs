@@ -76,7 +76,7 @@ public class Achieve : MonoBehaviour
     }
     public void SetLevel(int val)
     {
-        level = (int)(val);
+        level = val;
 
         Save();
 
@@ -105,7 +105,7 @@ public class Achieve : MonoBehaviour
 
         // Seconds are shown as h:mm:ss. For example 3725 gives 1:02:05.
         int sec = (int)(val % 60);
-        int min = ((int)(val / 60) % 60);
+        int min = (int)(val / 60) % 60;
         int hour = (int)val / 3600;
 
         result = hour + ":" + min.ToString("00") + ":" + sec.ToString("00");
@@ -134,7 +134,7 @@ public class Achieve : MonoBehaviour
                 btnGet.SetActive(true);
             }
 
-            statusFill.fillAmount = (level / levels[rewardNum]);
+            statusFill.fillAmount = level / levels[rewardNum];
 
 
             label.text = achieveName + ": " + level.ToString("0") + "/" + levels[rewardNum].ToString("0");
@@ -156,7 +156,7 @@ public class Achieve : MonoBehaviour
             btnGetParent.SetActive(false);
             statusFill.transform.parent.gameObject.SetActive(false);
 
-            statusFill.fillAmount = (1f);
+            statusFill.fillAmount = 1f;
 
             label.text = achieveName + ": " + levels[levels.Length - 1].ToString("0") + "/" + levels[levels.Length - 1].ToString("0");
 

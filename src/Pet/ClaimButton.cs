@@ -51,20 +51,18 @@ namespace Pet
 		public void DisableButton()
 		{
 			isEnabled = false;
-			UILabel uILabel = claimLabel;
 			Color color = Color.gray;
 			buttonSprite.color = color;
-			uILabel.color = color;
+			claimLabel.color = color;
 			buttonCollider.enabled = false;
 		}
 
 		public void EnableButton()
 		{
 			isEnabled = true;
-			UILabel uILabel = claimLabel;
 			Color color = Color.white;
 			buttonSprite.color = color;
-			uILabel.color = color;
+			claimLabel.color = color;
 			buttonCollider.enabled = true;
 		}
 	}

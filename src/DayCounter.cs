@@ -112,7 +112,6 @@ public class DayCounter : MonoBehaviour
 
 	private int LoadRewardData()
 	{
-		int result = PlayerPrefs.GetInt(prefKey, 0);
-		return result;
+		return PlayerPrefs.GetInt(prefKey, 0);
 	}
 }

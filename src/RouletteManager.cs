@@ -49,7 +49,7 @@ public class RouletteManager : MonoBehaviour
             if (useRandomValues) {
                 // Integer division gives equal shares that can add up to less than 100. With 6
                 // items each gets 16, for a total of 96.
-                item.chance = (int)(100 / items.Length);
+                item.chance = 100 / items.Length;
                 item.SetRandomQuantuty();
             }
 

@@ -62,10 +62,10 @@ public class RouletteManager : MonoBehaviour
                 angle += 360.0f * (1.0f / items.Length) * 0.5f;
             }
             //Создание сектора рулетки
-            GameObject obj = Instantiate(prefab, roulette.gameObject.transform.position,
+            GameObject prizeObject = Instantiate(prefab, roulette.gameObject.transform.position,
                 Quaternion.Euler(0, 0, -angle), roulette.gameObject.transform);
-            obj.name = "Prize" + (i + 1);
-            RoulettePrize rp = obj.GetComponent<RoulettePrize>();
+            prizeObject.name = "Prize" + (i + 1);
+            RoulettePrize rp = prizeObject.GetComponent<RoulettePrize>();
             //Инициализация сектора
             rp.ItemInit(item.type, item.chance, angle, item.sprite, item.quantity);
             //Добавление сектора в список призов

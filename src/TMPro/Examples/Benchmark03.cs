@@ -23,9 +23,9 @@ namespace TMPro.Examples
 				// only the renderer differs.
 				if (SpawnType == 0)
 				{
-					GameObject gameObject = new GameObject();
-					gameObject.transform.position = new Vector3(0f, 0f, 0f);
-					TextMeshPro textMeshPro = gameObject.AddComponent<TextMeshPro>();
+					GameObject go = new GameObject();
+					go.transform.position = new Vector3(0f, 0f, 0f);
+					TextMeshPro textMeshPro = go.AddComponent<TextMeshPro>();
 					textMeshPro.alignment = TextAlignmentOptions.Center;
 					textMeshPro.fontSize = 96f;
 					textMeshPro.text = "@";
@@ -33,9 +33,9 @@ namespace TMPro.Examples
 				}
 				else
 				{
-					GameObject gameObject2 = new GameObject();
-					gameObject2.transform.position = new Vector3(0f, 0f, 0f);
-					global::UnityEngine.TextMesh textMesh = gameObject2.AddComponent<global::UnityEngine.TextMesh>();
+					GameObject go = new GameObject();
+					go.transform.position = new Vector3(0f, 0f, 0f);
+					TextMesh textMesh = go.AddComponent<TextMesh>();
 					// TheFont must be set for this branch, and its material goes on the renderer
 					// so the glyphs draw from this font's texture.
 					textMesh.GetComponent<Renderer>().sharedMaterial = TheFont.material;

@@ -194,19 +194,19 @@ public class RewardedVideoController : MonoBehaviour
     {
         // The inner break leaves only the inner loop, so a later category holding the same item
         // wins. Returns "NoNameCategory" if no category has it.
-        string str = "NoNameCategory";
+        string categoryName = "NoNameCategory";
         for (int i = 0; i < lockItems.Count; i++)
         {
             foreach (var item in lockItems[i].listItems)
             {
                 if (item.lockItem == lItem)
                 {
-                    str = lockItems[i].name;
+                    categoryName = lockItems[i].name;
                     break;
                 }
             }
         }
-        return str;
+        return categoryName;
     }
 
     // Generates main lock items
@@ -662,7 +662,7 @@ public class RewardedVideoController : MonoBehaviour
         // The results share static fields.
         if (seconds > 3600)
         {
-            hours = ((int)seconds / 3600);
+            hours = (int)seconds / 3600;
             mins = (int)seconds / 60 - hours * 60;
 
             result = string.Format("{0:0}h:{1:00}m", hours, mins);

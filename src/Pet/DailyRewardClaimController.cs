@@ -9,7 +9,7 @@ namespace Pet
 		/// </summary>
 		public static void ClaimMoney(int value)
 		{
-			if ((bool)RewardedVideoController.Instance)
+			if (RewardedVideoController.Instance)
 			{
 				RewardedVideoController.Instance.AddCurrency(value, -1);
 			}

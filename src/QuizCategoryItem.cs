@@ -35,7 +35,7 @@ public class QuizCategoryItem : MonoBehaviour
         CheckLastTimeOnStart();
         if (PlayerPrefs.HasKey("Available" + gameObject.name))
         {
-            available = PlayerPrefs.GetInt("Available" + gameObject.name) == 1 ? true : false;
+            available = PlayerPrefs.GetInt("Available" + gameObject.name) == 1;
         }
         if (available)
         {

@@ -71,7 +71,7 @@ public class TweenScaleAnimation : MonoBehaviour
 
 	public void InitTweens()
 	{
-		if ((bool)startTween)
+		if (startTween)
 		{
 			// Fresh callback lists stop earlier plays from stacking chained calls or OnFinished
 			// handlers.
@@ -79,15 +79,15 @@ public class TweenScaleAnimation : MonoBehaviour
 		}
 		else
 		{
-			startTween = base.gameObject.AddComponent<TweenScale>();
+			startTween = gameObject.AddComponent<TweenScale>();
 		}
-		if ((bool)endTween)
+		if (endTween)
 		{
 			endTween.onFinished = new List<EventDelegate>();
 		}
 		else
 		{
-			endTween = base.gameObject.AddComponent<TweenScale>();
+			endTween = gameObject.AddComponent<TweenScale>();
 		}
 		// Both stay disabled until StartTween or StartMidleTween has set them up.
 		startTween.enabled = false;

@@ -45,8 +45,8 @@ public class QuizCategorySelect : MonoBehaviour
             item.index = Convert.ToInt32(string.Empty + (i + 1) + type);
             item.stars = (QuizLevelItem.Stars)PlayerPrefs.GetInt("Stars" + item.index);
             // The first level is always open; a later one opens once Quiz has saved its state.
-            int closed = i == 0 ? (int)QuizLevelItem.LvlType.Open : (int)QuizLevelItem.LvlType.Closed;
-            item.lvlType = (QuizLevelItem.LvlType)PlayerPrefs.GetInt("State" + item.index, closed);
+            int defaultState = i == 0 ? (int)QuizLevelItem.LvlType.Open : (int)QuizLevelItem.LvlType.Closed;
+            item.lvlType = (QuizLevelItem.LvlType)PlayerPrefs.GetInt("State" + item.index, defaultState);
             item.UpdateLvl();
         }
         gridScript.gameObject.SetActive(true);

@@ -438,9 +438,9 @@ public class Quiz : MonoBehaviour
         // The key joins the 1-based level number and the type as digits: level 3 of type 120 reads
         // "Stars3120". The type values (0 to 9, then 100 to 190) keep the keys of different pairs
         // apart while a category has fewer than 110 levels.
-        if (PlayerPrefs.HasKey("Stars" + (Convert.ToInt32((string.Empty + (currentLevel + 1) + currentType))).ToString()))
+        if (PlayerPrefs.HasKey("Stars" + Convert.ToInt32(string.Empty + (currentLevel + 1) + currentType).ToString()))
         {
-            stars = PlayerPrefs.GetInt("Stars" + (Convert.ToInt32((string.Empty + (currentLevel + 1) + currentType))).ToString());
+            stars = PlayerPrefs.GetInt("Stars" + Convert.ToInt32(string.Empty + (currentLevel + 1) + currentType).ToString());
             isOpened = stars > 0;
         }
 
@@ -700,10 +700,10 @@ public class Quiz : MonoBehaviour
     {
         // Keeps the best score: it writes when the key is missing or the new stars are higher, and
         // marks that level's state as 0.
-        if (!PlayerPrefs.HasKey("Stars" + (Convert.ToInt32((string.Empty + (currentLevel + 1) + currentType))).ToString()) || PlayerPrefs.GetInt("Stars" + (Convert.ToInt32((string.Empty + (currentLevel + 1) + currentType))).ToString()) < stars)
+        if (!PlayerPrefs.HasKey("Stars" + Convert.ToInt32(string.Empty + (currentLevel + 1) + currentType).ToString()) || PlayerPrefs.GetInt("Stars" + Convert.ToInt32(string.Empty + (currentLevel + 1) + currentType).ToString()) < stars)
         {
-            PlayerPrefs.SetInt("Stars" + (Convert.ToInt32((string.Empty + (currentLevel + 1) + currentType))).ToString(), stars);
-            PlayerPrefs.SetInt("State" + (Convert.ToInt32((string.Empty + (currentLevel + 1) + currentType))).ToString(), 0);
+            PlayerPrefs.SetInt("Stars" + Convert.ToInt32(string.Empty + (currentLevel + 1) + currentType).ToString(), stars);
+            PlayerPrefs.SetInt("State" + Convert.ToInt32(string.Empty + (currentLevel + 1) + currentType).ToString(), 0);
         }
     }
 

@@ -424,12 +424,12 @@ public class Quiz : MonoBehaviour
 
     /// <summary>
     /// Credits star achievements from the best result stored before this win, so a replay counts
-    /// only an improvement. Note this.stars is the new score and the local stars is the stored one.
+    /// only an improvement. Note this.stars is the new score and savedStars is the stored one.
     /// </summary>
     void UpdateAchievements()
     {
         bool isOpened = false;
-        int stars = -1;
+        int savedStars = -1;
 
         int openedLevels = PlayerPrefs.GetInt(allLevelsPref, 0);
         int achieve2Stars = PlayerPrefs.GetInt(stars2Pref, 0);
@@ -440,8 +440,8 @@ public class Quiz : MonoBehaviour
         // apart while a category has fewer than 110 levels.
         if (PlayerPrefs.HasKey("Stars" + Convert.ToInt32(string.Empty + (currentLevel + 1) + currentType).ToString()))
         {
-            stars = PlayerPrefs.GetInt("Stars" + Convert.ToInt32(string.Empty + (currentLevel + 1) + currentType).ToString());
-            isOpened = stars > 0;
+            savedStars = PlayerPrefs.GetInt("Stars" + Convert.ToInt32(string.Empty + (currentLevel + 1) + currentType).ToString());
+            isOpened = savedStars > 0;
         }
 
         if (AchieveManager.Instance != null)
@@ -461,7 +461,7 @@ public class Quiz : MonoBehaviour
             }
             else
             {
-                if (stars == 1)
+                if (savedStars == 1)
                 {
                     if (this.stars == 2)
                     {
@@ -473,7 +473,7 @@ public class Quiz : MonoBehaviour
                         AchieveManager.Instance.AddLevel(AchieveManager.TypeAchive.Quiz3StarComplete, 1);
                     }
                 }
-                else if (stars == 2 && this.stars == 3)
+                else if (savedStars == 2 && this.stars == 3)
                 {
                     AchieveManager.Instance.AddLevel(AchieveManager.TypeAchive.Quiz3StarComplete, 1);
                 }

@@ -120,7 +120,6 @@ public class Couple : MonoBehaviour
     void RotateDown()
     {
         lerpAngle = Mathf.Lerp(lerpAngle, 0, .04f);
-        List<int> inds = indexes;
         foreach (GameObject item in sController.objs)
         {
             // Only sequins whose rotation z is above -0.5 are reset; the others are left as they

@@ -63,31 +63,31 @@ public class Couple : MonoBehaviour
     void Check()
     {
         int correct = 0;
-        int point = 0;
+        int turned = 0;
         int rotateCorner = 0;
         indexes = new List<int>();
         if (!rotate)
         {
             for (int i = 0; i < points.Count; i++)
             {
-                point = 0;
+                turned = 0;
                 for (int j = 0; j < sequinsUnderPoint[i].Count; j++)
                 {
                     // This reads the raw quaternion z component, not an angle in degrees.
                     if (sequinsUnderPoint[i][j].transform.rotation.z > .1f)
                     {
-                        point++;
+                        turned++;
                     }
                 }
 
                 // Threshold is 40% of the sequins under the point, rounded down: 12 sequins give
                 // 4, and a point with fewer than 3 sequins or none gives 0, so it always counts.
-                if (point >= Mathf.FloorToInt(sequinsUnderPoint[i].Count / 100f * 40f))
+                if (turned >= Mathf.FloorToInt(sequinsUnderPoint[i].Count / 100f * 40f))
                 {
                     correct++;
                     indexes.Add(i);
                 }
-                if (point > 0)
+                if (turned > 0)
                 {
                     rotateCorner++;
                 }

@@ -144,7 +144,7 @@ public class Symmetry : MonoBehaviour {
         {
             // Level points live in UI space, so they are projected through the UI camera to the
             // screen and then into the main camera's world at depth z.
-            var pos = mainCam.ScreenToWorldPoint((UICam.GetComponent<Camera>()).WorldToScreenPoint(points[i].position));
+            var pos = mainCam.ScreenToWorldPoint(UICam.GetComponent<Camera>().WorldToScreenPoint(points[i].position));
             pos.z = z;
             for (int j = 0; j < sController.objs.Count; j++)
             {
@@ -162,7 +162,7 @@ public class Symmetry : MonoBehaviour {
     void UpdateSpherePosition()
     {
         Debug.Log("num: " + num);
-        var pos = mainCam.ScreenToWorldPoint((UICam.GetComponent<Camera>()).WorldToScreenPoint(points[num].transform.position));
+        var pos = mainCam.ScreenToWorldPoint(UICam.GetComponent<Camera>().WorldToScreenPoint(points[num].transform.position));
         pos.z = z;
         sphere.transform.position = pos;
 

@@ -130,7 +130,7 @@ public partial class HelixGame : MonoBehaviour
     [HideInInspector]
     public HelixBlock loseBlock;
     float[] chance;
-    float tempFloat;
+    float rotateAngle;
     PositionInfo posInfo;
     #endregion
 
@@ -322,11 +322,11 @@ public partial class HelixGame : MonoBehaviour
         // also reads as zero and skips one frame.
         if (oldPosX != 0)
         {
-            tempFloat = ((mousePosX - oldPosX) * rotateSpeed) * Time.deltaTime;
+            rotateAngle = ((mousePosX - oldPosX) * rotateSpeed) * Time.deltaTime;
             // Clamped to maxRotateSpeed degrees per second.
-            tempFloat = Mathf.Clamp(tempFloat, -maxRotateSpeed * Time.deltaTime, maxRotateSpeed * Time.deltaTime);
+            rotateAngle = Mathf.Clamp(rotateAngle, -maxRotateSpeed * Time.deltaTime, maxRotateSpeed * Time.deltaTime);
 
-            rotateObject.Rotate(Vector3.up, tempFloat);
+            rotateObject.Rotate(Vector3.up, rotateAngle);
         }
         oldPosX = mousePosX;
     }

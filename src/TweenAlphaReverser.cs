@@ -47,8 +47,7 @@ public class TweenAlphaReverser : MonoBehaviour {
         tween.enabled = true;
         // Removes this method's own handler so the next leg calls only the other method, keeping
         // the loop alternating.
-        EventDelegate e = new EventDelegate(RevertTween);
-        tween.RemoveOnFinished(e);
+        tween.RemoveOnFinished(new EventDelegate(RevertTween));
         EventDelegate.Add(tween.onFinished, ResetTween);
         EventDelegate.Execute(OnFinishedReverse);
         tween.PlayReverse();
@@ -57,8 +56,7 @@ public class TweenAlphaReverser : MonoBehaviour {
     public void ResetTween()
     {
         tween.enabled = true;
-        EventDelegate f = new EventDelegate(ResetTween);
-        tween.RemoveOnFinished(f);
+        tween.RemoveOnFinished(new EventDelegate(ResetTween));
         EventDelegate.Add(tween.onFinished, RevertTween);
         EventDelegate.Execute(OnFinishedForward);
         tween.PlayForward();

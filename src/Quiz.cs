@@ -424,12 +424,12 @@ public class Quiz : MonoBehaviour
 
     /// <summary>
     /// Credits star achievements from the best result stored before this win, so a replay counts
-    /// only an improvement. Note this.stars is the new score and the local stars is the stored one.
+    /// only an improvement. Note this.stars is the new score and savedStars is the stored one.
     /// </summary>
     void UpdateAchievements()
     {
         bool isOpened = false;
-        int stars = -1;
+        int savedStars = -1;
 
         int openedLevels = PlayerPrefs.GetInt(allLevelsPref, 0);
         int achieve2Stars = PlayerPrefs.GetInt(stars2Pref, 0);
@@ -438,10 +438,10 @@ public class Quiz : MonoBehaviour
         // The key joins the 1-based level number and the type as digits: level 3 of type 120 reads
         // "Stars3120". The type values (0 to 9, then 100 to 190) keep the keys of different pairs
         // apart while a category has fewer than 110 levels.
-        if (PlayerPrefs.HasKey("Stars" + (Convert.ToInt32((string.Empty + (currentLevel + 1) + currentType))).ToString()))
+        if (PlayerPrefs.HasKey("Stars" + Convert.ToInt32(string.Empty + (currentLevel + 1) + currentType).ToString()))
         {
-            stars = PlayerPrefs.GetInt("Stars" + (Convert.ToInt32((string.Empty + (currentLevel + 1) + currentType))).ToString());
-            isOpened = stars > 0;
+            savedStars = PlayerPrefs.GetInt("Stars" + Convert.ToInt32(string.Empty + (currentLevel + 1) + currentType).ToString());
+            isOpened = savedStars > 0;
         }
 
         if (AchieveManager.Instance != null)
@@ -461,7 +461,7 @@ public class Quiz : MonoBehaviour
             }
             else
             {
-                if (stars == 1)
+                if (savedStars == 1)
                 {
                     if (this.stars == 2)
                     {
@@ -473,7 +473,7 @@ public class Quiz : MonoBehaviour
                         AchieveManager.Instance.AddLevel(AchieveManager.TypeAchive.Quiz3StarComplete, 1);
                     }
                 }
-                else if (stars == 2 && this.stars == 3)
+                else if (savedStars == 2 && this.stars == 3)
                 {
                     AchieveManager.Instance.AddLevel(AchieveManager.TypeAchive.Quiz3StarComplete, 1);
                 }
@@ -700,10 +700,10 @@ public class Quiz : MonoBehaviour
     {
         // Keeps the best score: it writes when the key is missing or the new stars are higher, and
         // marks that level's state as 0.
-        if (!PlayerPrefs.HasKey("Stars" + (Convert.ToInt32((string.Empty + (currentLevel + 1) + currentType))).ToString()) || PlayerPrefs.GetInt("Stars" + (Convert.ToInt32((string.Empty + (currentLevel + 1) + currentType))).ToString()) < stars)
+        if (!PlayerPrefs.HasKey("Stars" + Convert.ToInt32(string.Empty + (currentLevel + 1) + currentType).ToString()) || PlayerPrefs.GetInt("Stars" + Convert.ToInt32(string.Empty + (currentLevel + 1) + currentType).ToString()) < stars)
         {
-            PlayerPrefs.SetInt("Stars" + (Convert.ToInt32((string.Empty + (currentLevel + 1) + currentType))).ToString(), stars);
-            PlayerPrefs.SetInt("State" + (Convert.ToInt32((string.Empty + (currentLevel + 1) + currentType))).ToString(), 0);
+            PlayerPrefs.SetInt("Stars" + Convert.ToInt32(string.Empty + (currentLevel + 1) + currentType).ToString(), stars);
+            PlayerPrefs.SetInt("State" + Convert.ToInt32(string.Empty + (currentLevel + 1) + currentType).ToString(), 0);
         }
     }
 

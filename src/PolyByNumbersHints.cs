@@ -59,7 +59,7 @@ public class PolyByNumbersHints : MonoBehaviour
 		timer.CheckTimerOnStart();
 		if (PlayerPrefs.HasKey("HintActive"))
 		{
-			active = ((PlayerPrefs.GetInt("HintActive") != 1) ? false : true);
+			active = PlayerPrefs.GetInt("HintActive") == 1;
 		}
 		if (PlayerPrefs.HasKey("StartHintTime"))
 		{
@@ -103,7 +103,7 @@ public class PolyByNumbersHints : MonoBehaviour
 			PlayerPrefs.SetInt("PolyByNumbersHintCount", hintCount);
 		}
 		hintLable.text = hintCount.ToString();
-		UpdateButton((hintCount > 0) ? true : false);
+		UpdateButton(hintCount > 0);
 		timerLable.gameObject.SetActive(active);
 	}
 
@@ -116,7 +116,7 @@ public class PolyByNumbersHints : MonoBehaviour
 			if (active && timer.CheckTimer())
 			{
 				active = false;
-				UpdateButton((hintCount > 0) ? true : false);
+				UpdateButton(hintCount > 0);
 				PlayerPrefs.SetInt("HintActive", 0);
 				if (this.OnHintFinish != null)
 				{

@@ -177,9 +177,9 @@ public class PolyByNumbersHints : MonoBehaviour
 		}
 	}
 
-	private void UpdateButton(bool flag)
+	private void UpdateButton(bool hasHints)
 	{
-		if (flag && !active)
+		if (hasHints && !active)
 		{
 			button.sprite2D = buttonSprites[1];
 			button.transform.GetComponent<BoxCollider>().enabled = true;

@@ -193,9 +193,7 @@ namespace PolyPaint
             XAttribute jsonflagqueque = new XAttribute("indexInQueue", queueIndex);
             XAttribute jsonflagNum = new XAttribute("partNumber", partIndex);
             // Element text is the index argument, not the part's own index field.
-            XElement xelem = new XElement("part", index, jsonflag, jsonflagqueque, jsonflagNum);
-
-            return xelem;
+            return new XElement("part", index, jsonflag, jsonflagqueque, jsonflagNum);
         }
     }
 

@@ -1116,21 +1116,21 @@ public class ColorsByNumbers : MonoBehaviour
         sequin.color = color;
         sequin.currentColor = defaultColor;
 
-        bool run = false;
-        // cnt is read only when run is true, so the -999 value is never used.
-        int cnt = -999;
+        bool found = false;
+        // colorIndex is read only when found is true, so the -999 value is never used.
+        int colorIndex = -999;
         for (int i = 0; i < colors.Count; i++)
         {
             if (colors[i] == color)
             {
-                cnt = i;
-                run = true;
+                colorIndex = i;
+                found = true;
                 break;
             }
         }
 
         // Создание палитры цветов.
-        if (!run)
+        if (!found)
         {
             // counter is the 1-based palette number of the new colour and stays equal to
             // colors.Count.
@@ -1173,10 +1173,10 @@ public class ColorsByNumbers : MonoBehaviour
         else
         {
             // Создание цифры.
-            CreateNumber(sequin.gameObject, cnt + 1);
+            CreateNumber(sequin.gameObject, colorIndex + 1);
 
-            // The number shown is cnt + 1 because palette numbers start at 1.
-            countNumbers[cnt]++;
+            // The number shown is colorIndex + 1 because palette numbers start at 1.
+            countNumbers[colorIndex]++;
         }
     }
 

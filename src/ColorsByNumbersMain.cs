@@ -49,11 +49,11 @@ public class MenuCategory
     /// <summary>
     /// Toggles the category's objects; the list's entries are of this base class.
     /// </summary>
-    public virtual void Show(bool flag)
+    public virtual void Show(bool visible)
     {
         foreach (var gameobj in categoryObjects)
         {
-            gameobj.SetActive(flag);
+            gameobj.SetActive(visible);
         }
     }
 }
@@ -66,11 +66,11 @@ public class Category1 : MenuCategory
         categoryObjects = menuCategory.categoryObjects;
     }
 
-    public override void Show(bool flag)
+    public override void Show(bool visible)
     {
         foreach (var gameobj in categoryObjects)
         {
-            gameobj.SetActive(flag);
+            gameobj.SetActive(visible);
         }
 
         Debug.Log("Category1 shown");
@@ -85,11 +85,11 @@ public class Category2 : MenuCategory
         categoryObjects = menuCategory.categoryObjects;
     }
 
-    public override void Show(bool flag)
+    public override void Show(bool visible)
     {
         foreach (var gameobj in categoryObjects)
         {
-            gameobj.SetActive(flag);
+            gameobj.SetActive(visible);
         }
 
         Debug.Log("Category2 shown");

@@ -181,10 +181,10 @@ namespace PolyPaint
             triangleArea *= 50f;
         }
 
-        public void SetActive(bool flag)
+        public void SetActive(bool visible)
         {
             if (partNumber)
-                partNumber.SetActive(flag);
+                partNumber.SetActive(visible);
         }
 
         public XElement GetElement(int index)

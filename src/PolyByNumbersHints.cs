@@ -212,7 +212,7 @@ public class PolyByNumbersHints : MonoBehaviour
 
 	public void CloseAdDialog()
 	{
-		if ((bool)HintForAdDialog)
+		if (HintForAdDialog)
 		{
 			HintForAdDialog.SetActive(false);
 		}

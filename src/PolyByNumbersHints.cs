@@ -59,7 +59,7 @@ public class PolyByNumbersHints : MonoBehaviour
 		timer.CheckTimerOnStart();
 		if (PlayerPrefs.HasKey("HintActive"))
 		{
-			active = ((PlayerPrefs.GetInt("HintActive") != 1) ? false : true);
+			active = PlayerPrefs.GetInt("HintActive") == 1;
 		}
 		if (PlayerPrefs.HasKey("StartHintTime"))
 		{
@@ -103,7 +103,7 @@ public class PolyByNumbersHints : MonoBehaviour
 			PlayerPrefs.SetInt("PolyByNumbersHintCount", hintCount);
 		}
 		hintLable.text = hintCount.ToString();
-		UpdateButton((hintCount > 0) ? true : false);
+		UpdateButton(hintCount > 0);
 		timerLable.gameObject.SetActive(active);
 	}
 
@@ -116,7 +116,7 @@ public class PolyByNumbersHints : MonoBehaviour
 			if (active && timer.CheckTimer())
 			{
 				active = false;
-				UpdateButton((hintCount > 0) ? true : false);
+				UpdateButton(hintCount > 0);
 				PlayerPrefs.SetInt("HintActive", 0);
 				if (this.OnHintFinish != null)
 				{
@@ -177,9 +177,9 @@ public class PolyByNumbersHints : MonoBehaviour
 		}
 	}
 
-	private void UpdateButton(bool flag)
+	private void UpdateButton(bool hasHints)
 	{
-		if (flag && !active)
+		if (hasHints && !active)
 		{
 			button.sprite2D = buttonSprites[1];
 			button.transform.GetComponent<BoxCollider>().enabled = true;
@@ -212,7 +212,7 @@ public class PolyByNumbersHints : MonoBehaviour
 
 	public void CloseAdDialog()
 	{
-		if ((bool)HintForAdDialog)
+		if (HintForAdDialog)
 		{
 			HintForAdDialog.SetActive(false);
 		}

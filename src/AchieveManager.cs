@@ -273,8 +273,8 @@ public class AchieveManager : MonoBehaviour
 	/// </summary>
 	public void CheckAllSlimesLockItems()
 	{
-		CheckSlimeLockItems(TypeAchive.BuyAllSequinsEasy, new int[1] { 1 });
-		CheckSlimeLockItems(TypeAchive.BuyAllSequinsHard, new int[1]);
+		CheckSlimeLockItems(TypeAchive.BuyAllSequinsEasy, new int[] { 1 });
+		CheckSlimeLockItems(TypeAchive.BuyAllSequinsHard, new int[] { 0 });
 	}
 
 	/// <summary>

@@ -607,7 +607,6 @@ public class Quiz : MonoBehaviour
                 {
                     LevelOn();
                     PlayerPrefs.SetInt("Available" + PlayerPrefs.GetString("QuizMode"), 1);
-                    PlayerPrefs.SetInt("Attempts" + PlayerPrefs.GetString("QuizMode"), 5);
                     if (PlayerPrefs.HasKey("NumAd" + PlayerPrefs.GetString("QuizMode")) && PlayerPrefs.GetInt("NumAd" + PlayerPrefs.GetString("QuizMode")) == 0)
                     {
                         PlayerPrefs.SetInt("NumAd" + PlayerPrefs.GetString("QuizMode"), 2);
